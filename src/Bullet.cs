@@ -1,0 +1,140 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using ZendaRa;
+using ZendaRa.StrategyGameKit;
+
+/// <summary>
+/// Pooled projectile. It faces along its velocity, damages hurt boxes not owned by its shooter, and
+/// is removed on hitting a character, ground, wall or loose object.
+/// </summary>
+public class Bullet : PoolObject
+{
+	private Rigidbody2D rigidbody2D;
+
+	private SpriteRenderer spriteRenderer;
+
+	public Character character;
+
+	private HashSet<GameObject> objs = new HashSet<GameObject>();
+
+	public Rigidbody2D Rigidbody2D => rigidbody2D;
+
+	public SpriteRenderer SpriteRenderer => spriteRenderer;
+
+	public void Init()
+	{
+		// Cleared so a reused bullet can hit characters it already hit before it went back to the
+		// pool.
+		objs.Clear();
+		rigidbody2D = GetComponent<Rigidbody2D>();
+		spriteRenderer = GetComponent<SpriteRenderer>();
+		Collider2D component = GetComponent<Collider2D>();
+		if (component != null)
+		{
+			component.enabled = true;
+		}
+		// Stops any earlier return timer, so a re-initialised bullet gets a single fresh 5-second
+		// timer.
+		StopAllCoroutines();
+		StartCoroutine("RecoverSelf");
+	}
+
+	public IEnumerator RecoverSelf()
+	{
+		// Scaled seconds, so during slow time the bullet lives longer in real time.
+		yield return new WaitForSeconds(5f);
+		ResourceManager.Instance.ReturnObjectToPool(base.gameObject, false);
+	}
+
+	public virtual void DestroySelf()
+	{
+		Collider2D component = GetComponent<Collider2D>();
+		if (component != null)
+		{
+			component.enabled = false;
+		}
+		UnityEngine.Object.Destroy(base.gameObject);
+	}
+
+	public void FixedUpdate()
+	{
+		rigidbody2D.rotation = Quaternion.FromToRotation(Vector3.right, rigidbody2D.velocity).eulerAngles.z;
+	}
+
+	public void OnTriggerEnter2D(Collider2D collision)
+	{
+		CharacterHurtBox component = collision.GetComponent<CharacterHurtBox>();
+		if (component != null)
+		{
+			// Passes through its owner's own hurt boxes without being removed.
+			if (component.Character == character)
+			{
+				return;
+			}
+			HitCharacter(component);
+			DestroySelf();
+		}
+		if (collision.gameObject.layer == LayerMask.NameToLayer("ground") || collision.gameObject.layer == LayerMask.NameToLayer("Wall"))
+		{
+			HitGround(collision.gameObject);
+			DestroySelf();
+		}
+		if (collision.gameObject.layer == LayerMask.NameToLayer("MoveItem"))
+		{
+			HitMoveItem(collision.gameObject);
+			DestroySelf();
+		}
+	}
+
+	public virtual void HitCharacter(CharacterHurtBox hurtBox)
+	{
+		// A character with several hurt boxes takes damage only once from each bullet.
+		if (!objs.Contains(hurtBox.Character.gameObject))
+		{
+			objs.Add(hurtBox.Character.gameObject);
+			DamageInfo damageInfo = new DamageInfo(null, rigidbody2D.velocity, null, character);
+			hurtBox.Damage(damageInfo);
+			if (character.CharacterId == "1001")
+			{
+				GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Fire/Fire", base.transform.position, null, character.FacingDirection, false);
+				AudioManager.Instance.PlayTone("BombDamage");
+			}
+		}
+	}
+
+	public virtual void HitGround(GameObject groundObj)
+	{
+		// Effects and sound play only while the sprite is visible.
+		if (spriteRenderer.enabled)
+		{
+			GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Blink/Blink", base.transform.position, null, character.FacingDirection, false);
+			// The integer Random.Range excludes its upper bound, so this is always 1.
+			int soundIndex = UnityEngine.Random.Range(1, 2);
+			if (character.isSlowTime)
+			{
+				AudioManager.Instance.PlayTone("AttackGround" + soundIndex + "Slow");
+			}
+			else
+			{
+				AudioManager.Instance.PlayTone("AttackGround" + soundIndex + "Normal");
+			}
+			Vector2 normalized = rigidbody2D.velocity.normalized;
+			gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.right, normalized);
+		}
+	}
+
+	public virtual void HitMoveItem(GameObject groundObj)
+	{
+		if (spriteRenderer.enabled)
+		{
+			Rigidbody2D component = groundObj.GetComponent<Rigidbody2D>();
+			if (component != null)
+			{
+				// Fixed impulse of 50 along the bullet's direction, whatever the bullet's speed.
+				component.AddForceAtPosition(rigidbody2D.velocity.normalized * 50f, base.transform.position, ForceMode2D.Impulse);
+			}
+		}
+	}
+}
