@@ -101,7 +101,6 @@ namespace ZendaRa.StrategyGameKit
             // their field values between uses.
             currPassiveNum = 0;
             isHitDefence = false;
-            projectileData.damageBoxs = "100|100";
             damageBoxArray = projectileData.damageBoxs.Split('|');
             // The set of characters already hit is created once and then reused across pool
             // cycles.
@@ -130,6 +129,8 @@ namespace ZendaRa.StrategyGameKit
 
         public virtual void SetLayerMask()
         {
+            targetGroundLayer = LayerMask.NameToLayer("ground");
+            layerMask = ~0;
         }
 
         /// <summary>
@@ -139,8 +140,6 @@ namespace ZendaRa.StrategyGameKit
         private void Update()
         {
             int boxHitCount = 0;
-            projectileData = new ProjectileData();
-            projectileData.boxSize = new Vector2(10, 0);
             switch (projectileData.boxType)
             {
                 case BoxType.Square:
@@ -187,7 +186,7 @@ namespace ZendaRa.StrategyGameKit
                 }
                 CharacterHurtBox cb = go.GetComponent<CharacterHurtBox>();
                 if (projectileData.targetType == ProjectileTargetType.Opponent && cb != null
-                    && cb.Character != character)
+                    && cb.Character == character)
                 {
                     continue;
                 }

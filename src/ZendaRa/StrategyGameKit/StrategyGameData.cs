@@ -217,6 +217,9 @@ namespace ZendaRa.StrategyGameKit
 
         public void Init()
         {
+            projectileDataDictionary = projectileDataList.ToDictionary(p => p.id, p => p);
+            damageBoxDataDictionary = damageBoxDataList.ToDictionary(d => d.id, d => d);
+            buffDataDictionary = buffDataList.ToDictionary(b => b.id, b => b);
         }
     }
 
@@ -228,7 +231,7 @@ namespace ZendaRa.StrategyGameKit
 
         public ProjectileType projectileType;
 
-        public TargetType targetType;
+        public ProjectileTargetType targetType;
 
         public ProjectileRotateType projectileRotateType;
 
@@ -307,7 +310,7 @@ namespace ZendaRa.StrategyGameKit
 
         public float damageRate;
 
-        public TargetType targetType;
+        public ProjectileTargetType targetType;
 
         public BoxType boxType;
 

@@ -1,0 +1,25 @@
+using System.Diagnostics;
+
+namespace ZendaRa
+{
+    /// <summary>
+    /// Development logs; compiled in only when ZENDARA_DEBUG is defined.
+    /// </summary>
+    public static class Debugx
+    {
+        [Conditional("ZENDARA_DEBUG")]
+        public static void Log(object message)
+        {
+            UnityEngine.Debug.Log(message);
+        }
+    }
+
+    public static class d
+    {
+        [Conditional("ZENDARA_DEBUG")]
+        public static void D(object message)
+        {
+            UnityEngine.Debug.Log(message);
+        }
+    }
+}
