@@ -19,7 +19,6 @@ public class FightScene
 	public FightSceneView Canvas;
 	public SpineboyBeginnerModel Spineboy;
 	public readonly List<Character> Enemies = new List<Character>();
-	readonly Dictionary<Character, string> kinds = new Dictionary<Character, string>();
 	bool stickHeld;
 
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
@@ -143,12 +142,12 @@ public class FightScene
 	public Character Spawn(string kind, float x)
 	{
 		GameObject enemy = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(FightSceneBuilder.EnemyPath + kind));
+		enemy.name = kind;
 		enemy.transform.position = new Vector3(x, 0, 0);
 		if (x > Hero.transform.position.x)
 			enemy.transform.localScale = new Vector3(-1, 1, 1);
 		Character character = enemy.GetComponent<Character>();
 		Enemies.Add(character);
-		kinds[character] = kind;
 		return character;
 	}
 
@@ -180,7 +179,7 @@ public class FightScene
 			+ " timescale " + F(Time.timeScale));
 		Enemies.RemoveAll(e => e == null);
 		foreach (Character e in Enemies)
-			parts.Add(kinds[e] + " " + Pos(e.transform) + " " + Name(e.CurrentMovement) + " blood " + F(e.Blood));
+			parts.Add(e.name + " " + Pos(e.transform) + " " + Name(e.CurrentMovement) + " blood " + F(e.Blood));
 		parts.Add("gold " + GameData.Instance.profileList[0].Gold);
 		parts.Add("spineboy " + Pos(Spineboy.transform) + " " + Spineboy.state + " shots " + Spineboy.shotCount);
 		List<string> tones = AudioManager.Instance.Played;

@@ -31,6 +31,8 @@ public static class FightSceneBuilder
 	public static FightScene Build()
 	{
 		Host.Reset();
+		AudioManager.Instance.Played.Clear();
+		XJEventManager.Instance.Posted.Clear();
 		Host.BeginLoad();
 		var scene = new FightScene();
 		new GameObject("ZendaRaFramework").AddComponent<ZendaRaFramework>();
@@ -154,7 +156,8 @@ public static class FightSceneBuilder
 		GameObject hero = Obj("Hero");
 		hero.tag = "Player";
 		Body(hero, RigidbodyType2D.Kinematic, 0);
-		Box(hero, 1, 2, true, 0, 1);
+		// Outside the hurt boxes on every side, so a pickup meets it first.
+		Box(hero, 1.2f, 2.2f, true, 0, 1.1f);
 
 		// The skeleton: rootPos, flipped to face and turned in bullet time.
 		GameObject spine = Obj("skeleton", hero.transform);
@@ -328,11 +331,12 @@ public static class FightSceneBuilder
 
 	static void Prefabs()
 	{
-		foreach (string name in new[] { "Bullet", "ShotBullet", "BossBullet", "KnifeBox", "BossAttackBox" })
+		foreach (var (name, w, h) in new[] { ("Bullet", 0.3f, 0.1f), ("ShotBullet", 0.3f, 0.1f), ("BossBullet", 0.5f, 0.2f),
+			("KnifeBox", 1.2f, 1.2f), ("BossAttackBox", 3f, 6f) })
 		{
 			GameObject bullet = Template("Prefab/Bullet/" + name, name);
 			Body(bullet, RigidbodyType2D.Dynamic, 0);
-			Box(bullet, name.EndsWith("Box") ? 1.2f : 0.3f, name.EndsWith("Box") ? 1.2f : 0.1f, true);
+			Box(bullet, w, h, true);
 			bullet.AddComponent<SpriteRenderer>();
 			bullet.AddComponent<Bullet>();
 		}
@@ -385,7 +389,7 @@ public static class FightSceneBuilder
 			GameObject part = Obj(name, spine.transform, 0, y);
 			Box(part, 0.8f, h, true);
 			part.AddComponent<CharacterHurtBox>();
-			Body(part, RigidbodyType2D.Kinematic, 0);
+			Body(part, RigidbodyType2D.Dynamic, 0).mass = 50;
 			part.AddComponent<HingeJoint2D>().enabled = false;
 		}
 		Obj("middlePos", spine.transform, 0, 1.1f);

@@ -24,8 +24,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal double until;
-        internal Coroutine waitFor;
-        internal bool done;
     }
 
     /// <summary>The scene and the frame loop; driven through Host.</summary>
@@ -215,7 +213,6 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            co.waitFor = null;
             co.until = 0;
             while (co.stack.Count > 0)
             {
@@ -226,11 +223,9 @@ namespace UnityEngine
                 if (!more) { if (co.stack.Count > 0) co.stack.Pop(); continue; }
                 object y = e.Current;
                 if (y is WaitForSeconds w) co.until = Time.timeD + w.seconds;
-                else if (y is Coroutine c) co.waitFor = c;
                 else if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
                 return;
             }
-            co.done = true;
             coroutines.Remove(co);
         }
 
@@ -265,9 +260,8 @@ namespace UnityEngine
             Phase("Update");
             foreach (Coroutine co in coroutines.ToList())
             {
-                if (co.done || !coroutines.Contains(co)) continue;
+                if (!coroutines.Contains(co)) continue;
                 if (co.owner.destroyed) { coroutines.Remove(co); continue; }
-                if (co.waitFor != null && !co.waitFor.done && coroutines.Contains(co.waitFor)) continue;
                 if (co.until > Time.timeD + 1e-6) continue;
                 Advance(co);
             }

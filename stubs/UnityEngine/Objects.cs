@@ -34,6 +34,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0) => Scene.Destroy(obj, t);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
+        public static T[] FindObjectsOfType<T>() where T : Object => Scene.objects.Where(g => g.Live).SelectMany(g => g.comps.OfType<T>()).ToArray();
     }
 
     public sealed class GameObject : Object

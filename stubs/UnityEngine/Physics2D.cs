@@ -40,10 +40,10 @@ namespace UnityEngine
         [NonSerialized] Rigidbody2D rb;
         internal abstract bool Circle { get; }
         internal abstract Vector2 Half(Matrix4x4 m);
-        internal Vector2 Center { get { Update(); return c; } }
+        internal Vector2 Center { get { Refresh(); return c; } }
         /// <summary>Half size of the world box, or (radius, radius) for a circle.</summary>
-        internal Vector2 Extent { get { Update(); return h; } }
-        void Update()
+        internal Vector2 Extent { get { Refresh(); return h; } }
+        void Refresh()
         {
             if (cached == Transform.version) return;
             Matrix4x4 m = transform.localToWorldMatrix;
@@ -93,7 +93,14 @@ namespace UnityEngine
         [NonSerialized] internal Vector2? moveTo;
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
-        internal float Inertia => mass * 0.1f;
+        internal float Inertia
+        {
+            get
+            {
+                Collider2D c = GetComponent<Collider2D>();
+                return c == null ? mass * 0.1f : mass * (c.Extent.x * c.Extent.x + c.Extent.y * c.Extent.y) / 3;
+            }
+        }
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
@@ -242,7 +249,7 @@ namespace UnityEngine
         static int Depth(Transform t) => t.parent == null ? 0 : 1 + Depth(t.parent);
         static bool Dynamic(Rigidbody2D rb) => rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
 
-        /// <summary>Moves a dynamic body out of the solid colliders it sinks into, stopping its motion into them (with friction 0.4).</summary>
+        /// <summary>Moves a dynamic body out of the solid colliders it sinks into, stopping its motion into them (friction 0.4 slows its slide and spin).</summary>
         static void PushOut(Rigidbody2D rb, List<Collider2D> cols)
         {
             var own = cols.Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToList();
@@ -254,6 +261,7 @@ namespace UnityEngine
                         float depth = Depth(b, a.Center, a.Extent, a.Circle, out Vector2 n);
                         if (depth <= 0) continue;
                         rb.position += n * depth;
+                        rb.angularVelocity *= 0.6f;
                         float into = Vector2.Dot(rb.velocity, n);
                         if (into >= 0) continue;
                         Vector2 tangent = rb.velocity - n * into;

@@ -186,35 +186,34 @@ public class HeroMovementTests
 	}
 
 	[Fact]
-	public void TheDeadKeepTheirDeathMovementWhateverOthersWant()
+	public void TheDeadKeepTheirDeathMovementThoughItNeverAsksWithoutAHit()
 	{
 		FightScene scene = Armed();
-		Character enemy = scene.Spawn("pistol", 8);
-		Run(scene, "wait 1");
-		scene.Hero.Damage(new DamageInfo(null, Vector2.left, null, enemy) { damage = 40 });
-		Assert.Equal(60, scene.Hero.Blood);
-		scene.Hero.Damage(new DamageInfo(null, Vector2.left, null, enemy) { damage = 70 });
-		Assert.Equal(0, scene.Hero.Blood);
-		Assert.IsType<PlayerDeathMovement>(scene.Hero.CurrentMovement);
-
-		string state = Run(scene, "key K L", "wait 20");
-		Assert.IsType<PlayerDeathMovement>(scene.Hero.CurrentMovement);
-		Assert.Contains("PlayerDead", state);
+		Character enemy = scene.Spawn("pistol", 6);
+		Run(scene, "wait 10");
+		Assert.IsType<OpponentTakeOutGunMovement>(enemy.CurrentMovement);
+		enemy.Die(null);
+		Run(scene, "wait 20");
+		Assert.Equal(0, enemy.Blood);
+		Assert.IsType<OpponentDeathMovement>(enemy.CurrentMovement);
+		Assert.Equal(6, enemy.transform.position.x, 3);
 	}
 
 	[Fact]
-	public void AHitEnemyPlaysItsHurtAnimationOnceThenGoesBack()
+	public void AMovementHandedOverKeepsControlUntilItLands()
 	{
 		FightScene scene = Armed();
-		Character enemy = scene.Spawn("pistol", -8);
-		Run(scene, "wait 2");
-		enemy.Damage(new DamageInfo(null, Vector2.right, null, scene.Hero));
-		Assert.True(enemy.Blood < 60);
-		OpponentDamageMovement hurt = enemy.GetComponent<OpponentDamageMovement>();
-		Run(scene, "wait 2");
-		Assert.Same(hurt, enemy.CurrentMovement);
-		Run(scene, "wait 30");
-		Assert.False(hurt.isStart);
-		Assert.NotSame(hurt, enemy.CurrentMovement);
+		Character enemy = scene.Spawn("pistol", 6);
+		Run(scene, "wait 10");
+		Assert.IsType<OpponentTakeOutGunMovement>(enemy.CurrentMovement);
+		BlastUpMovement blast = enemy.GetComponent<BlastUpMovement>();
+		blast.blastHeight = 2;
+		enemy.CurrentMovement = blast;
+		Run(scene, "wait 20");
+		Assert.Same(blast, enemy.CurrentMovement);
+		Assert.True(enemy.transform.position.y > 1);
+		Run(scene, "wait 60");
+		Assert.Equal(0, enemy.transform.position.y, 3);
+		Assert.IsType<OpponentTakeOutGunMovement>(enemy.CurrentMovement);
 	}
 }

@@ -99,9 +99,9 @@ public class UiCameraSpineTests
 		Assert.Equal(20, bone.X, 3);
 		Assert.Equal(2, bone.Y, 3);
 
-		Run(scene, "mouse 1440 810", "key A", "wait 1", "nokey A", "wait 1");
-		float mouseX = scene.Camera.transform.position.x + 0.25f * 2 * 5 * 1920 / 1080;
-		Assert.Equal(-(mouseX - scene.Spineboy.transform.position.x), bone.X, 3);
+		scene.Spineboy.facingLeft = true;
+		Run(scene, "mouse 1440 810", "wait 1");
+		Assert.Equal(-(20 + 0.25f * 2 * 5 * 1920 / 1080), bone.X, 3);
 		Assert.Equal(4.5f, bone.Y, 3);
 	}
 

@@ -17,8 +17,7 @@ public class WeaponTests
 		string printed = "";
 		foreach (string command in commands)
 			printed += scene.Run(command) + "\n";
-		var errs = Host.Errors.Where(e => !e.ToString().Contains("Bullet.FixedUpdate") && !e.ToString().Contains("HitCharacter")).ToList(); //TEMP
-		Assert.True(errs.Count == 0, string.Join("\n", errs));
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 		return printed;
 	}
 
@@ -133,32 +132,32 @@ public class WeaponTests
 	}
 
 	[Fact]
-	public void BulletsHitACharacterOnceTheGroundAndTheCrateAndGoBackToThePool()
+	public void BulletsHitTheGroundTheCrateACharacterOnceAndGoBackToThePool()
 	{
 		FightScene scene = FightSceneBuilder.Build();
 		Take(scene, 1);
-		Character enemy = scene.Spawn("pistol", 6);
-		Run(scene, "wait 1");
-		float blood = enemy.Blood;
-		Run(scene, "down Shoot Button", "wait 1", "up Shoot Button", "wait 30");
-		Assert.Equal(blood - 20, enemy.Blood);
-		Assert.Equal(100, scene.Hero.Blood);
+		scene.Hero.GetComponent<SingleJoyStickInput>().isKeyboard = false;
+		string state = Run(scene, "stick 1 -1", "wait 1", "down Shoot Button", "wait 1", "up Shoot Button", "stick 0 0", "wait 20");
+		Assert.Contains("AttackGround1Normal", state);
 
-		Run(scene, "key A", "wait 2", "nokey A", "stick -1 -0.25", "wait 1");
-		string state = Run(scene, "down Shoot Button", "wait 1", "up Shoot Button", "stick 0 0", "wait 20");
+		Run(scene, "stick -1 -0.25", "wait 2");
+		Run(scene, "down Shoot Button", "wait 1", "up Shoot Button", "stick 0 0", "wait 20");
 		Rigidbody2D crate = Colliders().Single(c => c.gameObject.layer == LayerMask.NameToLayer("MoveItem")).GetComponent<Rigidbody2D>();
 		Assert.True(crate.velocity.x < 0, "the crate is pushed away");
 
-		Run(scene, "stick 0 1", "down Shoot Button", "wait 1", "up Shoot Button", "stick 0 0");
+		Run(scene, "stick 1 1", "wait 1", "down Shoot Button", "wait 1", "up Shoot Button", "stick 0 0");
 		Bullet up = Bullets().Single(b => b.Rigidbody2D.velocity.y > 0);
 		Run(scene, "wait 240");
 		Assert.True(up.gameObject.activeSelf);
 		Run(scene, "wait 20");
 		Assert.False(up.gameObject.activeSelf);
 
-		Run(scene, "key D", "wait 3", "nokey D");
-		state = Run(scene, "down Shoot Button", "wait 1", "up Shoot Button", "wait 60");
-		Assert.Contains("AttackGround1Normal", state);
+		Character enemy = scene.Spawn("pistol", 6);
+		Run(scene, "stick 1 0", "wait 2", "stick 0 0");
+		float blood = enemy.Blood;
+		Run(scene, "down Shoot Button", "wait 1", "up Shoot Button", "wait 30");
+		Assert.Equal(blood - 20, enemy.Blood);
+		Assert.Equal(100, scene.Hero.Blood);
 	}
 
 	[Fact]
@@ -176,6 +175,23 @@ public class WeaponTests
 		Assert.IsType<PlayerDeathMovement>(scene.Hero.CurrentMovement);
 		Assert.Contains("PlayerDead", state);
 		Assert.Contains("die", state);
+	}
+
+	[Fact]
+	public void ACharacterWithDeathMovementDropsItsWeaponAndFallsApart()
+	{
+		FightScene scene = FightSceneBuilder.Build();
+		Character hero = scene.Hero;
+		Object.Destroy(hero.GetComponent<PlayerDeathMovement>());
+		hero.gameObject.AddComponent<DeathMovement>().Init(hero);
+		Run(scene, "wait 1");
+		hero.Damage(new DamageInfo(null, Vector2.left, null, hero) { damage = 100 });
+		Run(scene, "wait 5");
+
+		Assert.IsType<DeathMovement>(hero.CurrentMovement);
+		Assert.All(hero.GetComponentsInChildren<Collider2D>(),
+			c => Assert.Equal(LayerMask.NameToLayer("MajorCharacterDeath"), c.gameObject.layer));
+		Assert.Contains(Colliders(), c => c.name.StartsWith("deathWeapon"));
 	}
 
 	[Fact]
@@ -201,6 +217,25 @@ public class WeaponTests
 		Run(scene, "wait 60");
 		Assert.Equal(78, pistol.MaxBulletNum);
 		Assert.True(item.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ThePhysicsGunFollowsTheStickWithinItsReach()
+	{
+		FightScene scene = FightSceneBuilder.Build();
+		AttacksPhysics physics = Colliders().Select(c => c.GetComponentInParent<AttacksPhysics>()).First(a => a != null);
+		Vector3 pivot = physics.gunRotateCenterTransform.position;
+		Run(scene, "stick 0 1", "wait 5");
+		Vector3 up = physics.gunRigidbody2D.transform.position - pivot;
+		Assert.True(up.y > 0.5f && Mathf.Abs(up.x) < 0.01f, "up " + up);
+		Assert.True(up.magnitude <= 2.8f + 0.001f, "reach " + up.magnitude);
+
+		Run(scene, "stick -1 0", "wait 5");
+		Vector3 left = physics.gunRigidbody2D.transform.position - pivot;
+		Assert.True(left.x < -0.5f && Mathf.Abs(left.y) < 0.01f, "left " + left);
+
+		Run(scene, "stick 0 0", "wait 5");
+		Assert.Equal(pivot + left, physics.gunRigidbody2D.transform.position);
 	}
 
 	[Fact]

@@ -26,10 +26,6 @@ namespace ZendaRa
             if (go == null)
             {
                 go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path));
-                if (go.GetComponent(type) == null)
-                {
-                    go.AddComponent(type);
-                }
                 foreach (PoolObject poolObject in go.GetComponents<PoolObject>())
                 {
                     poolObject.PoolPath = path;

@@ -5,10 +5,10 @@ namespace ZendaRa.StrategyGameKit
 {
 	/// <summary>
 	/// The kit's character. Each frame the first movement in component order that wants control takes
-	/// it (unless the current one must keep it, or the character is dead), the movement moves the
-	/// character and names its animation, and the current attack fires when it wants to. A movement
-	/// that does not steer the vertical velocity leaves the character falling under Gravity onto the
-	/// ground layer.
+	/// it (unless the current one must keep it, was handed control from outside and is still in the
+	/// air, or the character is dead), the movement moves the character and names its animation, and
+	/// the current attack fires when it wants to. A movement that does not steer the vertical velocity
+	/// leaves the character falling under Gravity onto the ground layer.
 	/// </summary>
 	public partial class Character : MonoBehaviour
 	{
@@ -88,22 +88,17 @@ namespace ZendaRa.StrategyGameKit
 			get { return LastFacedDirection; }
 		}
 
-		/// <summary> Setting it hands control over: the old movement loses it, the new one gains it. </summary>
+		/// <summary>
+		/// Setting it hands control over from outside (a blast, a death): the old movement loses it, the
+		/// new one gains it and keeps it, whatever others want, until the character is back on the ground.
+		/// </summary>
 		public Movement CurrentMovement
 		{
 			get { return currentMovement; }
 			set
 			{
-				if (value == currentMovement)
-				{
-					return;
-				}
-				if (currentMovement != null)
-				{
-					currentMovement.LosingControl();
-				}
-				currentMovement = value;
-				currentMovement.GainingControl();
+				HandControl(value);
+				handedOver = true;
 			}
 		}
 
@@ -112,6 +107,8 @@ namespace ZendaRa.StrategyGameKit
 		private ChangeGunMovement changeGunMovement;
 		private Vector2 velocity;
 		private bool steeredY;
+		private bool handedOver;
+		private bool attacking;
 
 		private void Awake()
 		{
@@ -161,13 +158,13 @@ namespace ZendaRa.StrategyGameKit
 		private void Update()
 		{
 			Grounded = BaseCollision.IsGrounded();
-			if (State != CharacterState.Dead && (currentMovement == null || !currentMovement.ForceMaintainControl()))
+			if (State != CharacterState.Dead && !handedOver && (currentMovement == null || !currentMovement.ForceMaintainControl()))
 			{
 				foreach (Movement movement in movements)
 				{
 					if (movement.WantsControl())
 					{
-						CurrentMovement = movement;
+						HandControl(movement);
 						break;
 					}
 				}
@@ -187,10 +184,29 @@ namespace ZendaRa.StrategyGameKit
 				velocity.y += Gravity * TimeManager.FrameTime;
 				Translate(0, velocity.y * TimeManager.FrameTime);
 			}
-			if (State != CharacterState.Dead && Attacks != null && Attacks.enabled && Attacks.WantsAttack())
+			if (handedOver)
 			{
+				handedOver = velocity.y > 0 || !BaseCollision.IsGrounded();
+			}
+			if (State != CharacterState.Dead && Attacks != null && Attacks.enabled && Attacks.WantsAttack() && !attacking)
+			{
+				attacking = true;
 				Attacks.Attack();
 			}
+		}
+
+		private void HandControl(Movement movement)
+		{
+			if (movement == currentMovement)
+			{
+				return;
+			}
+			if (currentMovement != null)
+			{
+				currentMovement.LosingControl();
+			}
+			currentMovement = movement;
+			currentMovement.GainingControl();
 		}
 
 		public void SetVelocityX(float x)
@@ -242,11 +258,11 @@ namespace ZendaRa.StrategyGameKit
 		}
 
 		/// <summary>
-		/// Told by an attack when it ends; the attack keeps its own cooldown, so the character has nothing
-		/// to undo.
+		/// Told by an attack when it ends: until then the character starts no other attack.
 		/// </summary>
 		public void FinishedAttack()
 		{
+			attacking = false;
 		}
 
 		/// <summary>

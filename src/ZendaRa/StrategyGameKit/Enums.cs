@@ -4,7 +4,7 @@ namespace ZendaRa.StrategyGameKit
 {
 	public enum CharacterState { Ground, Dead }
 
-	/// <summary> A touch button's state: pressed this touch, held while moving, released, or untouched. </summary>
+	/// <summary> A touch button's state: untouched, pressed, held while moving, released. </summary>
 	public enum ButtonState { NONE, DOWN, HELD, UP }
 
 	/// <summary> Values are the facing signs that movements compare with LastFacedDirection. </summary>
@@ -16,6 +16,7 @@ namespace ZendaRa.StrategyGameKit
 	/// <summary> The assassination zone that holds the target: its side and whether the hero is on the ground. </summary>
 	public enum AssassinateDir { right_ground, left_ground, right_jump, left_jump }
 
+	// No script or data file names a member of the next three; their fields keep the default 0.
 	[Flags]
 	public enum MyRaycastType { }
 

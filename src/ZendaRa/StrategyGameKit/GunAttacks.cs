@@ -78,8 +78,6 @@ namespace ZendaRa.StrategyGameKit
 
 		void Update()
 		{
-			if (cooldownTimers == null)
-				return;
 			for (int i = 0; i < cooldownTimers.Length; i++)
 			{
 				if (cooldownTimers[i] > 0f)

@@ -25,7 +25,7 @@ namespace ZendaRa.StrategyGameKit
 		/// <summary> While attacking it walks toward the hero until this close. </summary>
 		public float keepDistance = 2;
 
-		/// <summary> Seconds it stands after losing the hero before it turns back. </summary>
+		/// <summary> Seconds it stands after losing the hero before it walks again. </summary>
 		public float thinkTime = 1;
 
 		protected Character character;
@@ -71,7 +71,7 @@ namespace ZendaRa.StrategyGameKit
 		}
 
 		/// <summary>
-		/// The living hero's hurt box (tagged Player) nearest in the sight box ahead, or null.
+		/// A hurt box of the living hero (tagged Player) inside the sight box ahead, or null.
 		/// </summary>
 		private Collider2D Look()
 		{
