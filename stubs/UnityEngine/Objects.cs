@@ -34,7 +34,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0) => Scene.Destroy(obj, t);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
-        public static T[] FindObjectsOfType<T>() where T : Object => Scene.objects.Where(g => g.Live).SelectMany(g => g.comps.OfType<T>()).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -72,8 +71,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             if (type == typeof(RectTransform) && !(t is RectTransform)) return t = Transform.Replace(t, new RectTransform());
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
@@ -155,9 +153,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type type) { m_Type0 = type; }
-        public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
     }
 
     /// <summary>Instantiate: a deep copy of a GameObject tree; serialized fields copied, references inside the tree remapped.</summary>

@@ -122,7 +122,7 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider, otherCollider;
+        public Collider2D collider;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -279,7 +279,7 @@ namespace UnityEngine
         static void Deliver(Collider2D self, Collider2D other, bool trigger, string when)
         {
             if (self.destroyed || !self.go.Live) return;
-            object arg = trigger ? other : (object)new Collision2D { collider = other, otherCollider = self };
+            object arg = trigger ? other : (object)new Collision2D { collider = other };
             string message = (trigger ? "OnTrigger" : "OnCollision") + when;
             var targets = new List<GameObject> { self.go };
             GameObject body = self.attachedRigidbody?.gameObject;

@@ -18,13 +18,12 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    /// <summary>Records the state played; Update advances its time.</summary>
+    /// <summary>Records the state played; it has no clips, so Update changes nothing.</summary>
     public class Animator : Behaviour
     {
         [NonSerialized] public string state;
-        [NonSerialized] public float stateTime;
-        public void Play(string stateName) { state = stateName; stateTime = 0; }
-        public void Update(float deltaTime) => stateTime += deltaTime;
+        public void Play(string stateName) => state = stateName;
+        public void Update(float deltaTime) { }
     }
 
     public static class Screen

@@ -93,7 +93,6 @@ namespace UnityEngine
             });
         }
 
-        public Vector3 TransformPoint(Vector3 v) => localToWorldMatrix.MultiplyPoint3x4(v);
         public Vector3 InverseTransformPoint(Vector3 v) => worldToLocalMatrix.MultiplyPoint3x4(v);
     }
 
