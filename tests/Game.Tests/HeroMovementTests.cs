@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 using ZendaRa.StrategyGameKit;
+using static Scenes;
 
 /// <summary>
 /// The hero's movement jobs through the example's scene: walking, jumping, wall jumps, rolls, tilted
@@ -9,23 +10,6 @@ using ZendaRa.StrategyGameKit;
 /// </summary>
 public class HeroMovementTests
 {
-	/// <summary>The scene with the pistol chosen and its switch animation over.</summary>
-	static FightScene Armed()
-	{
-		FightScene scene = FightSceneBuilder.Build();
-		Run(scene, "down weapon/Weapon Button2", "wait 2", "up weapon/Weapon Button2", "wait 30");
-		return scene;
-	}
-
-	static string Run(FightScene scene, params string[] commands)
-	{
-		string last = null;
-		foreach (string command in commands)
-			last = scene.Run(command) ?? last;
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
-		return last;
-	}
-
 	static Vector3 Pos(FightScene scene) => scene.Hero.transform.position;
 
 	/// <summary>Runs frames one by one and returns the highest y the hero reached.</summary>

@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using ZendaRa.StrategyGameKit;
+using static Scenes;
 
 /// <summary>
 /// The camera, sorting, gizmos, the Spine samples and the touch controls through the example's scene;
@@ -13,22 +14,6 @@ using ZendaRa.StrategyGameKit;
 /// </summary>
 public class UiCameraSpineTests
 {
-	static FightScene Armed()
-	{
-		FightScene scene = FightSceneBuilder.Build();
-		Run(scene, "down weapon/Weapon Button2", "wait 2", "up weapon/Weapon Button2", "wait 30");
-		return scene;
-	}
-
-	static string Run(FightScene scene, params string[] commands)
-	{
-		string last = null;
-		foreach (string command in commands)
-			last = scene.Run(command) ?? last;
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
-		return last;
-	}
-
 	static T Ui<T>(FightScene scene, string name) => scene.Canvas.transform.Find(name).GetComponent<T>();
 
 	[Fact]

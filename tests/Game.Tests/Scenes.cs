@@ -1,0 +1,25 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Shared steps of the scene tests: arm the hero and run commands with no script throwing.
+/// </summary>
+static class Scenes
+{
+	/// <summary>The scene with the pistol chosen and its switch animation over.</summary>
+	public static FightScene Armed()
+	{
+		FightScene scene = FightSceneBuilder.Build();
+		Run(scene, "down weapon/Weapon Button2", "wait 2", "up weapon/Weapon Button2", "wait 30");
+		return scene;
+	}
+
+	public static string Run(FightScene scene, params string[] commands)
+	{
+		string last = null;
+		foreach (string command in commands)
+			last = scene.Run(command) ?? last;
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		return last;
+	}
+}
