@@ -10,7 +10,6 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Event e);
 
-        public event TrackEntryDelegate Start;
         public event TrackEntryDelegate Complete;
         public event TrackEntryEventDelegate Event;
 
@@ -26,7 +25,6 @@ namespace Spine
         {
             var entry = new TrackEntry { TrackIndex = trackIndex, Animation = PlaceholderSkeletonData.FindAnimation(animationName), Loop = loop };
             tracks[trackIndex] = entry;
-            Start?.Invoke(entry);
             return entry;
         }
 

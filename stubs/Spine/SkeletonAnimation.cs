@@ -63,11 +63,8 @@ namespace Spine.Unity.Modules
 {
     public class SkeletonRagdoll2D : MonoBehaviour
     {
-        public bool IsActive { get; private set; }
-
         public void Apply()
         {
-            IsActive = true;
         }
     }
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, string> prefs = new Dictionary<string, string>();
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
         public static void SetString(string key, string value) => prefs[key] = value;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out string v) ? v : defaultValue;
     }

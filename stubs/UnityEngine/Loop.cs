@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float unscaledDeltaTime { get; internal set; } = 0.02f;
-        public static float time => (float)timeD;
         public static int frameCount { get; internal set; }
     }
 

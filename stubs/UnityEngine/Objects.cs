@@ -29,7 +29,6 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
 
         public static void Destroy(Object obj, float t = 0) => Scene.Destroy(obj, t);
 
@@ -45,7 +44,6 @@ namespace UnityEngine
         internal bool active = true;
         internal bool template;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;

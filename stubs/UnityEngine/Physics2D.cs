@@ -130,7 +130,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point, normal;
         public float distance, fraction;
         public Transform transform => collider?.transform;
     }
@@ -297,27 +296,25 @@ namespace UnityEngine
             foreach (Collider2D col in Colliders())
             {
                 if ((mask & 1 << col.go.layer) == 0) continue;
-                Vector2 c = col.Center, h = col.Extent, n;
+                Vector2 c = col.Center, h = col.Extent;
                 float t;
                 if (col.Circle && half == Vector2.zero)
                 {
                     float R = h.x + radius;
                     Vector2 m = origin - c;
                     float b = Vector2.Dot(m, dir), cc = Vector2.Dot(m, m) - R * R;
-                    if (cc <= 0) { t = 0; n = -dir; }
+                    if (cc <= 0) t = 0;
                     else
                     {
                         float disc = b * b - cc;
                         if (disc < 0 || b > 0) continue;
                         t = -b - Mathf.Sqrt(disc);
-                        n = (origin + dir * t - c).normalized;
                     }
                 }
                 else
                 {
                     Vector2 H = h + half + new Vector2(radius, radius);
                     float tmin = 0, tmax = float.PositiveInfinity;
-                    n = -dir;
                     bool miss = false;
                     for (int k = 0; k < 2 && !miss; k++)
                     {
@@ -326,7 +323,7 @@ namespace UnityEngine
                         if (Mathf.Abs(d) < 1e-9f) { miss = o < lo || o > hi; continue; }
                         float t1 = (lo - o) / d, t2 = (hi - o) / d;
                         if (t1 > t2) (t1, t2) = (t2, t1);
-                        if (t1 > tmin) { tmin = t1; n = k == 0 ? new Vector2(-Mathf.Sign(d), 0) : new Vector2(0, -Mathf.Sign(d)); }
+                        tmin = Mathf.Max(tmin, t1);
                         tmax = Mathf.Min(tmax, t2);
                         miss = tmin > tmax;
                     }
@@ -334,11 +331,9 @@ namespace UnityEngine
                     t = tmin;
                 }
                 if (t > distance) continue;
-                Vector2 centroid = origin + dir * t;
-                float reach = radius + Mathf.Abs(n.x) * half.x + Mathf.Abs(n.y) * half.y;
                 hits.Add(new RaycastHit2D
                 {
-                    collider = col, point = t == 0 ? origin : centroid - n * reach, normal = n, distance = t,
+                    collider = col, distance = t,
                     fraction = float.IsInfinity(distance) || distance == 0 ? 0 : t / distance
                 });
             }

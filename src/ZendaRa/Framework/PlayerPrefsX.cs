@@ -12,10 +12,5 @@ namespace ZendaRa
         {
             PlayerPrefs.SetString(key, JsonSerializer.Serialize(value));
         }
-
-        public static string[] GetStringArray(string key)
-        {
-            return PlayerPrefs.HasKey(key) ? JsonSerializer.Deserialize<string[]>(PlayerPrefs.GetString(key)) : new string[0];
-        }
     }
 }

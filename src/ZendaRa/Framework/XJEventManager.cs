@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using ZendaRa.Events;
 
 namespace ZendaRa
 {
@@ -11,40 +9,14 @@ namespace ZendaRa
     {
         public List<string> Posted = new List<string>();
 
-        private readonly Dictionary<string, Action<Notification>> observers = new Dictionary<string, Action<Notification>>();
-
-        public void AddObserver(string name, Action<Notification> observer)
-        {
-            Action<Notification> current;
-            observers.TryGetValue(name, out current);
-            observers[name] = current + observer;
-        }
-
         public void PostNotification(string name, object sender, object data)
         {
             Posted.Add(name);
-            Action<Notification> observer;
-            if (observers.TryGetValue(name, out observer) && observer != null)
-            {
-                observer(new Notification(name, sender, data));
-            }
         }
     }
 }
 
+// StrategyGameData names this namespace in a using.
 namespace ZendaRa.Events
 {
-    public class Notification
-    {
-        public readonly string name;
-        public readonly object sender;
-        public readonly object data;
-
-        public Notification(string name, object sender, object data)
-        {
-            this.name = name;
-            this.sender = sender;
-            this.data = data;
-        }
-    }
 }
