@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using ZendaRa;
 using ZendaRa.StrategyGameKit;
+using static Scenes;
 
 /// <summary>
 /// Enemies and the boss (issue 5) in the example's scene: the hero stands at x 0 with the pistol,
@@ -11,21 +12,12 @@ using ZendaRa.StrategyGameKit;
 /// </summary>
 public class EnemyTests
 {
-	static FightScene ArmedScene()
-	{
-		FightScene scene = FightSceneBuilder.Build();
-		scene.Run("down weapon/Weapon Button2");
-		scene.Run("wait 5");
-		scene.Run("up weapon/Weapon Button2");
-		return scene;
-	}
-
 	/// <summary> Steps frame by frame until done holds; false if it never does within the frames. </summary>
 	static bool Until(Func<bool> done, int frames)
 	{
 		for (int i = 0; i < frames && !done(); i++)
 		{
-			Host.Step(1);
+			Step(1);
 		}
 		return done();
 	}
@@ -34,7 +26,7 @@ public class EnemyTests
 	static bool FiredIn(Character enemy)
 	{
 		AudioManager.Instance.Played.Clear();
-		Host.Step(1);
+		Step(1);
 		return AudioManager.Instance.Played.Any(t => t.StartsWith(enemy.Attacks.AttackData.AttackAudio));
 	}
 
@@ -47,20 +39,20 @@ public class EnemyTests
 	[InlineData("submachine")]
 	public void GunnerWalksSpotsDrawsFiresInWavesAndLosesTheHero(string kind)
 	{
-		FightScene scene = ArmedScene();
+		FightScene scene = Armed();
 		Character enemy = scene.Spawn(kind, 14);
 		AIGunAttacks gun = enemy.GetComponent<AIGunAttacks>();
 		OpponentAI ai = enemy.GetComponent<OpponentAI>();
-		scene.Run("wait 30");
+		Run(scene, "wait 30");
 		Assert.IsType<OpponentGroundMovementDigital>(enemy.CurrentMovement);
 		Assert.True(enemy.transform.position.x < 13.5f, "walks its beat");
 		Assert.False(gun.isFindPlayer);
 
-		scene.Run("key D");
+		Run(scene, "key D");
 		Assert.True(Until(() => gun.isFindPlayer, 100), "spots the hero coming");
-		scene.Run("nokey D");
+		Run(scene, "nokey D");
 		Assert.Equal(AIState.attacking, ai.aiState);
-		Host.Step(1);
+		Step(1);
 		Assert.IsType<OpponentTakeOutGunMovement>(enemy.CurrentMovement);
 		Assert.Equal(AnimationState.take_out_gun0 + ai.gunIndex, enemy.AnimationState);
 		Assert.True(Until(() => gun.isTakeOutGun, 30), "draw ends with its animation");
@@ -85,10 +77,10 @@ public class EnemyTests
 		Assert.True(shotsPerPhase[0] > 0 && shotsPerPhase[1] == 0 && shotsPerPhase[2] > 0, string.Join(",", shotsPerPhase));
 		Assert.True(scene.Hero.Blood < 100, "bullets hit the hero");
 
-		scene.Run("key A");
+		Run(scene, "key A");
 		Assert.True(Until(() => !gun.isFindPlayer, 150), "loses the hero out of sight");
-		scene.Run("wait 40");
-		scene.Run("nokey A");
+		Run(scene, "wait 40");
+		Run(scene, "nokey A");
 		Assert.Equal(AIState.thinging, ai.aiState);
 		Assert.True(Until(() => gun.isFindPlayer, 200), "goes looking where it saw him last");
 		Assert.True(enemy.transform.position.x < 10, "past its old beat");
@@ -97,40 +89,40 @@ public class EnemyTests
 	[Fact]
 	public void GunnerShotIsHurtThenKilledAsRagdollPaysGoldDropsAndIsRemoved()
 	{
-		FightScene scene = ArmedScene();
+		FightScene scene = Armed();
 		GameData.Instance.monsterDataDictionary["101"].DropItem[1] = "99";
 		int gold = GameData.Instance.profileList[0].Gold;
 		Character enemy = scene.Spawn("pistol", 6);
 		OpponentDamageMovement hurt = enemy.GetComponent<OpponentDamageMovement>();
 
-		scene.Run("down Shoot Button");
+		Run(scene, "down Shoot Button");
 		Assert.True(Until(() => hurt.isStart, 100), "a hit starts the hurt movement");
-		Host.Step(1);
+		Step(1);
 		Assert.IsType<OpponentDamageMovement>(enemy.CurrentMovement);
 		Assert.True(Until(() => !hurt.isStart, 30), "cleared when the hurt animation ends");
 		Assert.True(Until(() => enemy.State == CharacterState.Dead, 300), "killed");
-		scene.Run("up Shoot Button");
+		Run(scene, "up Shoot Button");
 
 		Assert.IsType<OpponentDeathMovement>(enemy.CurrentMovement);
 		Assert.All(enemy.GetComponentsInChildren<HingeJoint2D>(), j => Assert.Equal(j.gameObject.name != "up", j.enabled));
 		Assert.False(enemy.GetComponentInChildren<Animator>().enabled);
 		Rigidbody2D shotPart = enemy.GetComponent<OpponentDeathMovement>().damageInfo.shootPart.GetComponent<Rigidbody2D>();
-		Host.Step(1);
+		Step(1);
 		Assert.True(shotPart.velocity.x > 0, "kill force along the shot");
 		Assert.Equal(gold + 10, GameData.Instance.profileList[0].Gold);
 
-		scene.Run("wait 60");
+		Run(scene, "wait 60");
 		RaycastHit2D[] hits = new RaycastHit2D[20];
 		int count = Physics2D.BoxCastNonAlloc(new Vector2(6, 2), new Vector2(3, 6), 0, Vector2.zero, hits, 0, ~0);
 		Assert.Contains(hits.Take(count), h => h.collider.GetComponent<ItemObject>()?.itemId == "100007");
-		scene.Run("wait 100");
+		Run(scene, "wait 100");
 		Assert.True(enemy == null, "removed after destoryTime");
 	}
 
 	[Fact]
 	public void BossShootsFromAfarWalksInStrikesUpCloseAndItsDeathWinsTheLevel()
 	{
-		FightScene scene = ArmedScene();
+		FightScene scene = Armed();
 		scene.Hero.Blood = 1000;
 		Character boss = scene.Spawn("boss", 9);
 		AIBossGunAttacks gun = boss.GetComponent<AIBossGunAttacks>();
@@ -147,7 +139,7 @@ public class EnemyTests
 		Assert.InRange(boss.transform.position.x, 0, 4);
 
 		boss.Blood = 1;
-		scene.Run("down Shoot Button");
+		Run(scene, "down Shoot Button");
 		Assert.True(Until(() => boss.State == CharacterState.Dead, 100));
 		Assert.Contains("GameWin", XJEventManager.Instance.Posted);
 		Assert.Equal("101", GameData.Instance.profileList[0].MainMissionProgress);
@@ -156,42 +148,45 @@ public class EnemyTests
 	[Fact]
 	public void AssassinationMovesTheHeroKillsTheEnemyThenWaitsForItsCooldown()
 	{
-		FightScene scene = ArmedScene();
+		FightScene scene = Armed();
 		Character enemy = scene.Spawn("pistol", 1.8f);
 		AssassinateMovement ass = scene.Hero.GetComponent<AssassinateMovement>();
 		OpponentAssassinateMovement victim = enemy.GetComponent<OpponentAssassinateMovement>();
-		scene.Run("wait 2");
+		Run(scene, "wait 2");
 		Assert.True(ass.isInAssRange);
-		scene.Run("down Ass Button");
-		scene.Run("wait 3");
-		scene.Run("up Ass Button");
+		Run(scene, "down Ass Button");
+		Run(scene, "wait 3");
+		Run(scene, "up Ass Button");
 		Assert.True(ass.isAssing && ass.isInCd && victim.isStartAss);
 		Assert.IsType<OpponentAssassinateMovement>(enemy.CurrentMovement);
 		Assert.True(Until(() => !ass.isAssing, 80));
 		Assert.True(scene.Hero.transform.position.x > 1, "the animation's events moved the hero");
 		Assert.False(victim.isStartAss);
 		Assert.Equal(CharacterState.Dead, enemy.State);
+		Run(scene, "wait 20");
+		Assert.Equal(0, enemy.Blood);
+		Assert.IsType<OpponentDeathMovement>(enemy.CurrentMovement);
 
 		// The cooldown counts only while the hero lives; the second gunner shoots for its 8 s.
 		scene.Hero.Blood = 1000;
 		Character second = scene.Spawn("pistol", scene.Hero.transform.position.x + 1.8f);
-		scene.Run("wait 2");
-		scene.Run("down Ass Button");
-		scene.Run("wait 3");
-		scene.Run("up Ass Button");
+		Run(scene, "wait 2");
+		Run(scene, "down Ass Button");
+		Run(scene, "wait 3");
+		Run(scene, "up Ass Button");
 		Assert.True(ass.isInAssRange && !ass.isAssing, "not during the cooldown");
 		Assert.True(Until(() => !ass.isInCd, 500));
-		scene.Run("down Ass Button");
-		scene.Run("wait 3");
+		Run(scene, "down Ass Button");
+		Run(scene, "wait 3");
 		Assert.True(ass.isAssing);
 	}
 
 	[Fact]
 	public void BlastingDamageBoxThrowsTheEnemyUpAndItLands()
 	{
-		FightScene scene = ArmedScene();
+		FightScene scene = Armed();
 		Character enemy = scene.Spawn("pistol", 4);
-		scene.Run("wait 10");
+		Run(scene, "wait 10");
 		ProjectileData shot = StrategyGameData.Instance.attackDataConfig.projectileDataDictionary["300"];
 		Projectile.CreateProjectile(shot, scene.Hero, scene.Hero.transform.position + Vector3.up, Vector3.right * shot.speed, 1);
 		Assert.True(Until(() => enemy.CurrentMovement is BlastUpMovement, 30));
@@ -209,12 +204,12 @@ public class EnemyTests
 	[Fact]
 	public void DeadHeroIsLostAndNoLongerShot()
 	{
-		FightScene scene = ArmedScene();
+		FightScene scene = Armed();
 		scene.Hero.Blood = 1;
 		Character enemy = scene.Spawn("mp5", 6);
 		AIGunAttacks gun = enemy.GetComponent<AIGunAttacks>();
 		Assert.True(Until(() => scene.Hero.Blood <= 0, 200));
-		Host.Step(2);
+		Step(2);
 		Assert.False(gun.isFindPlayer);
 		Assert.DoesNotContain(Enumerable.Range(0, 150), _ => FiredIn(enemy));
 	}
@@ -222,13 +217,13 @@ public class EnemyTests
 	[Fact]
 	public void HeroSlippingBehindAGunnerIsLostUntilItTurnsRound()
 	{
-		FightScene scene = ArmedScene();
+		FightScene scene = Armed();
 		Character enemy = scene.Spawn("pistol", 3);
 		AIGunAttacks gun = enemy.GetComponent<AIGunAttacks>();
 		Assert.True(Until(() => gun.isFindPlayer, 5));
-		scene.Run("key D");
+		Run(scene, "key D");
 		Assert.True(Until(() => !gun.isFindPlayer, 60), "behind it, out of its sight");
-		scene.Run("nokey D");
+		Run(scene, "nokey D");
 		Assert.True(scene.Hero.transform.position.x > enemy.transform.position.x);
 		Assert.Equal(-1, enemy.LastFacedDirection);
 		Assert.True(Until(() => gun.isFindPlayer, 200), "found again");

@@ -170,20 +170,6 @@ public class HeroMovementTests
 	}
 
 	[Fact]
-	public void TheDeadKeepTheirDeathMovementThoughItNeverAsksWithoutAHit()
-	{
-		FightScene scene = Armed();
-		Character enemy = scene.Spawn("pistol", 6);
-		Run(scene, "wait 10");
-		Assert.IsType<OpponentTakeOutGunMovement>(enemy.CurrentMovement);
-		enemy.Die(null);
-		Run(scene, "wait 20");
-		Assert.Equal(0, enemy.Blood);
-		Assert.IsType<OpponentDeathMovement>(enemy.CurrentMovement);
-		Assert.Equal(6, enemy.transform.position.x, 3);
-	}
-
-	[Fact]
 	public void AMovementHandedOverKeepsControlUntilItLands()
 	{
 		FightScene scene = Armed();

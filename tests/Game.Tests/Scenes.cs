@@ -14,12 +14,22 @@ static class Scenes
 		return scene;
 	}
 
+	/// <summary>Runs the commands and returns every line they printed.</summary>
 	public static string Run(FightScene scene, params string[] commands)
 	{
-		string last = null;
+		string printed = "";
 		foreach (string command in commands)
-			last = scene.Run(command) ?? last;
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
-		return last;
+			printed += scene.Run(command) + "\n";
+		NoErrors();
+		return printed;
 	}
+
+	/// <summary>Runs frames, as `wait` does without printing.</summary>
+	public static void Step(int frames)
+	{
+		Host.Step(frames);
+		NoErrors();
+	}
+
+	static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 }

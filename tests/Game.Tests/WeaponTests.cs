@@ -5,6 +5,7 @@ using UnityEngine;
 using Xunit;
 using ZendaRa;
 using ZendaRa.StrategyGameKit;
+using static Scenes;
 
 /// <summary>
 /// The hero's weapon jobs through the example's scene: shooting, switching, reloading, bullets
@@ -12,15 +13,6 @@ using ZendaRa.StrategyGameKit;
 /// </summary>
 public class WeaponTests
 {
-	static string Run(FightScene scene, params string[] commands)
-	{
-		string printed = "";
-		foreach (string command in commands)
-			printed += scene.Run(command) + "\n";
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
-		return printed;
-	}
-
 	static string Button(int weapon) => "weapon/Weapon Button" + (weapon == 0 ? "" : "" + (weapon + 1));
 
 	/// <summary>Takes out a weapon and waits for its switch animation to end.</summary>
@@ -72,7 +64,11 @@ public class WeaponTests
 			Assert.All(shot, b => Assert.Same(scene.Hero, b.character));
 			if (weapon == 0)
 			{
+				state = Run(scene, "down Shoot Button", "wait 100", "up Shoot Button");
+				Assert.Equal(0, gun.CurrBulletNum);
 				Assert.Equal(0, gun.MaxBulletNum);
+				Assert.Contains("GroundMovementDigital", state);
+				Assert.IsNotType<ChangeBulletMovement>(scene.Hero.CurrentMovement);
 				continue;
 			}
 			Assert.Equal(clip - 1, gun.CurrBulletNum);
@@ -246,17 +242,6 @@ public class WeaponTests
 		Run(scene, "item 100001 0", "wait 60");
 		Take(scene, 2);
 		Assert.Equal(2, scene.Hero.GetWeaponIndex());
-	}
-
-	[Fact]
-	public void TheKnifeNeverCountsAmmoNorReloads()
-	{
-		FightScene scene = FightSceneBuilder.Build();
-		GunAttacks knife = Take(scene, 0);
-		string state = Run(scene, "down Shoot Button", "wait 100", "up Shoot Button");
-		Assert.Equal(0, knife.CurrBulletNum);
-		Assert.Contains("GroundMovementDigital", state);
-		Assert.IsNotType<ChangeBulletMovement>(scene.Hero.CurrentMovement);
 	}
 
 	[Fact]
