@@ -42,6 +42,8 @@ public static class FightSceneBuilder
 		PhysicsGun(scene.Canvas);
 		scene.Hero = Hero();
 		scene.Camera.GetComponent<ConstrainedCamera>().target = scene.Hero.transform;
+		// The Reload Button's onClick holds the hero's PlayerController.ChangeBullet, as the scene's persistent call.
+		scene.Canvas.transform.Find("Reload Button").GetComponent<Button>().onClick.AddListener(scene.Hero.GetComponent<PlayerController>().ChangeBullet);
 		scene.Spineboy = Spineboy(scene.Camera);
 		Prefabs();
 		Host.EndLoad();
@@ -147,6 +149,7 @@ public static class FightSceneBuilder
 		GameObject button = Ui("Button", go.transform, 1760, 580, 140, 140).gameObject;
 		button.AddComponent<Button>();
 		button.AddComponent<ButtonTest>();
+		Ui("Reload Button", go.transform, 1580, 580, 140, 140).gameObject.AddComponent<Button>();
 		return view;
 	}
 
@@ -331,8 +334,9 @@ public static class FightSceneBuilder
 
 	static void Prefabs()
 	{
+		// BossAttackBox reaches the boss's maxPlayerDistance (4) on each side, so every close strike can land.
 		foreach (var (name, w, h) in new[] { ("Bullet", 0.3f, 0.1f), ("ShotBullet", 0.3f, 0.1f), ("BossBullet", 0.5f, 0.2f),
-			("KnifeBox", 1.2f, 1.2f), ("BossAttackBox", 3f, 6f) })
+			("KnifeBox", 1.2f, 1.2f), ("BossAttackBox", 8f, 6f) })
 		{
 			GameObject bullet = Template("Prefab/Bullet/" + name, name);
 			Body(bullet, RigidbodyType2D.Dynamic, 0);

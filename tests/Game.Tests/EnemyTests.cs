@@ -136,14 +136,18 @@ public class EnemyTests
 		AIBossGunAttacks gun = boss.GetComponent<AIBossGunAttacks>();
 		Animator animator = boss.GetComponentInChildren<Animator>();
 		bool ranged = false, melee = false;
+		float bloodAtFirstStrike = 0;
 		for (int frame = 0; frame < 250; frame++)
 		{
 			bool fired = FiredIn(boss);
 			ranged |= fired && animator.state == "attack0" && gun.playerDistance >= gun.maxPlayerDistance;
+			if (!melee)
+				bloodAtFirstStrike = scene.Hero.Blood;
 			melee |= fired && animator.state == "attack1" && gun.playerDistance < gun.maxPlayerDistance;
 		}
 		Assert.True(ranged && melee, "ranged " + ranged + ", melee " + melee);
 		Assert.True(scene.Hero.Blood < 1000);
+		Assert.True(scene.Hero.Blood < bloodAtFirstStrike, "the close strikes hurt the hero");
 		Assert.InRange(boss.transform.position.x, 0, 4);
 
 		boss.Blood = 1;
@@ -151,6 +155,7 @@ public class EnemyTests
 		Assert.True(Until(() => boss.State == CharacterState.Dead, 100));
 		Assert.Contains("GameWin", XJEventManager.Instance.Posted);
 		Assert.Equal("101", GameData.Instance.profileList[0].MainMissionProgress);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

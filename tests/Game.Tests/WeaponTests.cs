@@ -124,11 +124,13 @@ public class WeaponTests
 		Assert.Contains("ChangePistolNormal", state);
 		Assert.Contains("GroundMovementDigital", state);
 
-		Run(scene, "down Shoot Button", "wait 1", "up Shoot Button", "wait 5");
-		scene.Hero.GetComponent<PlayerController>().ChangeBullet();
+		Run(scene, "down Shoot Button", "wait 1", "up Shoot Button", "wait 5", "click Reload Button", "wait 1");
+		Assert.Equal(AnimationState.change_bullet1, scene.Hero.AnimationState);
 		Run(scene, "wait 40");
 		Assert.Equal(12, gun.CurrBulletNum);
 		Assert.Equal(35, gun.MaxBulletNum);
+		Run(scene, "click Reload Button", "wait 1");
+		Assert.IsNotType<ChangeBulletMovement>(scene.Hero.CurrentMovement);
 	}
 
 	[Fact]
@@ -205,6 +207,9 @@ public class WeaponTests
 
 		Run(scene, "item 100007 0", "wait 60");
 		Assert.Equal(48 + 30, pistol.MaxBulletNum);
+		Run(scene, "item 100012 0", "wait 60", "item 100006 0", "wait 60");
+		var submachine = (GunAttacks)scene.Hero.Attacks;
+		Assert.Equal((6, 50, 150 + 30), (scene.Hero.GetWeaponIndex(), submachine.CurrBulletNum, submachine.MaxBulletNum));
 
 		scene.Hero.Blood = 40;
 		Run(scene, "item 100013 0", "wait 60");

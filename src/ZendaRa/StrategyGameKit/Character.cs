@@ -145,6 +145,11 @@ namespace ZendaRa.StrategyGameKit
 				Attacks.Init(this);
 				Attacks.InitAttack();
 			}
+			// Each of the hero's guns gets its data and rounds once, here, before a pickup can add to them.
+			foreach (GunAttacks gun in GetComponents<GunAttacks>())
+			{
+				gun.InitAttack();
+			}
 			foreach (Movement movement in GetComponents<Movement>())
 			{
 				if (!(movement is Attacks))

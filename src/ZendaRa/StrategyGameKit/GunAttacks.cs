@@ -52,15 +52,12 @@ namespace ZendaRa.StrategyGameKit
 			currGunRoot2 = gunRootTransform2.rotation;
 			baseRotation1Right = transform.rotation;
 			baseRotation1Left = Quaternion.Euler(new Vector3(0, 0, 360 - baseRotation1Right.eulerAngles.z));
-			// Ammo is set once, so switching weapons keeps each gun's rounds.
-			if (AttackData == null)
-				InitAttack();
 			return movement;
 		}
 
 		public override void InitAttack()
 		{
-			int weaponIndex = System.Array.IndexOf(character.GetComponents<Attacks>(), this);
+			int weaponIndex = System.Array.IndexOf(GetComponents<Attacks>(), this);
 			AttackData = GameData.Instance.attackDataDictionary["" + (1000 + weaponIndex)];
 			CoolDownTimes[0] = AttackData.CoolDown;
 			cartridgeClipNum = AttackData.CartridgeClipNum;
