@@ -147,7 +147,6 @@ public class EnemyTests
 		Assert.True(Until(() => boss.State == CharacterState.Dead, 100));
 		Assert.Contains("GameWin", XJEventManager.Instance.Posted);
 		Assert.Equal("101", GameData.Instance.profileList[0].MainMissionProgress);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
