@@ -28,7 +28,8 @@ public static class FightSceneBuilder
 	static readonly Type[] HeroGuns = { typeof(KnifeGunManager), typeof(PistolGunManager), typeof(SunchaGunManager),
 		typeof(Mp5GunManager), typeof(TwoMp5GunManager), typeof(ShotGunManager), typeof(SubmachineGunManager) };
 
-	public static FightScene Build()
+	/// <summary>With joystick, the hero reads the on-screen joystick (isKeyboard off), as in the touch build.</summary>
+	public static FightScene Build(bool joystick = false)
 	{
 		Host.Reset();
 		AudioManager.Instance.Played.Clear();
@@ -40,7 +41,7 @@ public static class FightSceneBuilder
 		scene.Camera = MainCamera();
 		scene.Canvas = Canvas(scene.Camera);
 		PhysicsGun(scene.Canvas);
-		scene.Hero = Hero();
+		scene.Hero = Hero(joystick);
 		scene.Camera.GetComponent<ConstrainedCamera>().target = scene.Hero.transform;
 		scene.Spineboy = Spineboy(scene.Camera);
 		Prefabs();
@@ -151,7 +152,7 @@ public static class FightSceneBuilder
 	}
 
 	/// <summary>The hero prefab as placed in the level: tagged Player, standing at x 0.</summary>
-	static Character Hero()
+	static Character Hero(bool joystick)
 	{
 		GameObject hero = Obj("Hero");
 		hero.tag = "Player";
@@ -223,7 +224,7 @@ public static class FightSceneBuilder
 		character.walkHead = walkHead;
 		character.walkBody = walkBody;
 		character.walkListen = walkListen;
-		Add<SingleJoyStickInput>(hero).isKeyboard = true;
+		Add<SingleJoyStickInput>(hero).isKeyboard = !joystick;
 		Add<SingleJoystickTouchController>(hero).enabled = false;
 		var player = Add<PlayerController>(hero);
 		player.headRotate = 0.3f;

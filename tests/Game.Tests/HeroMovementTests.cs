@@ -46,6 +46,8 @@ public class HeroMovementTests
 		{
 			Run(scene, press, "wait 1", "nokey K", "exit Jump Button");
 			Assert.IsType<AirMovementJump>(scene.Hero.CurrentMovement);
+			// A second press in the air is dropped, not jumped on after landing.
+			Run(scene, press, "wait 1", "nokey K", "exit Jump Button");
 			Assert.InRange(Peak(scene, 80), 2.8f, 3.2f);
 			Assert.Equal(0, Pos(scene).y, 3);
 			Assert.IsType<GroundMovementDigital>(scene.Hero.CurrentMovement);
@@ -60,7 +62,7 @@ public class HeroMovementTests
 		AirMovementJump jump = scene.Hero.GetComponent<AirMovementJump>();
 		Assert.False(jump.isJumpWall);
 
-		Run(scene, "wait 10", "key K", "wait 1", "nokey K");
+		Run(scene, "wait 12", "key K", "wait 1", "nokey K");
 		Assert.True(jump.isJumpWall);
 		Assert.Equal(-1, jump.jumpWallDir);
 		float x = Pos(scene).x;
@@ -70,10 +72,19 @@ public class HeroMovementTests
 		Assert.True(scene.Hero.Velocity.y < rising);
 		Run(scene, "wait 10");
 		Assert.True(Pos(scene).x < x - 1);
+
+		// Landed upright (no roll), a plain jump rises straight up.
+		Run(scene, "wait 60");
+		Assert.IsType<GroundMovementDigital>(scene.Hero.CurrentMovement);
+		x = Pos(scene).x;
+		Run(scene, "key K", "wait 1", "nokey K");
+		Assert.False(jump.isJumpWall);
+		Assert.InRange(Peak(scene, 80), 2.8f, 3.2f);
+		Assert.Equal(x, Pos(scene).x, 3);
 	}
 
 	[Fact]
-	public void RollsWithLToTheWallAndStandsUpAfterTheRollingButton()
+	public void RollsWithLOrTheRollingButtonAndStandsUpOnRelease()
 	{
 		FightScene scene = Armed();
 		Run(scene, "key L", "wait 1", "nokey L");
@@ -81,13 +92,19 @@ public class HeroMovementTests
 		Run(scene, "wait 10");
 		Assert.InRange(Pos(scene).x, 1.5f, 2f);
 
+		// Released, the roll ends with its turn, short of the wall.
 		string state = Run(scene, "wait 200");
-		Assert.InRange(Pos(scene).x, 12.8f, 13.2f);
-		Assert.Contains("GroundMovementCrunch rolling0", state);
+		Assert.InRange(Pos(scene).x, 3.9f, 4.1f);
+		Assert.True(roll.isRollToStandEnd);
+		Assert.Contains("GroundMovementDigital", state);
 
-		Run(scene, "down Rolling Button", "wait 1", "up Rolling Button", "wait 60");
+		Run(scene, "down Rolling Button", "wait 1", "up Rolling Button");
+		Assert.IsType<GroundMovementCrunch>(scene.Hero.CurrentMovement);
+		Assert.False(roll.isRollToStandEnd);
+		Run(scene, "wait 80");
 		Assert.True(roll.isRollToStandEnd);
 		Assert.IsType<GroundMovementDigital>(scene.Hero.CurrentMovement);
+		Assert.InRange(Pos(scene).x, 7.9f, 8.1f);
 	}
 
 	[Fact]
@@ -115,8 +132,7 @@ public class HeroMovementTests
 	[Fact]
 	public void TheStickAimsTheGunAndLeansHeadAndBody()
 	{
-		FightScene scene = Armed();
-		scene.Hero.GetComponent<SingleJoyStickInput>().isKeyboard = false;
+		FightScene scene = Armed(joystick: true);
 		GunAttacks gun = (GunAttacks)scene.Hero.Attacks;
 		Quaternion arm = gun.gunRootTransform1.rotation;
 		Run(scene, "stick 0.7 0.7", "wait 2", "stick 0.8 0.6", "wait 2");

@@ -7,9 +7,9 @@ using Xunit;
 static class Scenes
 {
 	/// <summary>The scene with the pistol chosen and its switch animation over.</summary>
-	public static FightScene Armed()
+	public static FightScene Armed(bool joystick = false)
 	{
-		FightScene scene = FightSceneBuilder.Build();
+		FightScene scene = FightSceneBuilder.Build(joystick);
 		Run(scene, "down weapon/Weapon Button2", "wait 2", "up weapon/Weapon Button2", "wait 30");
 		return scene;
 	}

@@ -125,9 +125,10 @@ public class UiCameraSpineTests
 		Assert.Equal(1, input.VerticalAxisDigital);
 		Assert.True(scene.Hero.transform.position.x > 0.5f);
 
-		input.isKeyboard = false;
+		scene = Armed(joystick: true);
+		input = scene.Hero.GetComponent<SingleJoyStickInput>();
 		float x = scene.Hero.transform.position.x;
-		Run(scene, "nokey D W", "stick -1 1", "wait 1");
+		Run(scene, "stick -1 1", "wait 1");
 		Assert.Equal(new Vector3(-1, 1, 0), input.UnNormalizedInputVector);
 		Assert.Equal(1, input.JoystickInputVector.magnitude, 3);
 		Assert.Equal(-1, input.HorizontalAxisDigital);

@@ -134,9 +134,8 @@ public class WeaponTests
 	[Fact]
 	public void BulletsHitTheGroundTheCrateACharacterOnceAndGoBackToThePool()
 	{
-		FightScene scene = FightSceneBuilder.Build();
+		FightScene scene = FightSceneBuilder.Build(joystick: true);
 		Take(scene, 1);
-		scene.Hero.GetComponent<SingleJoyStickInput>().isKeyboard = false;
 		string state = Run(scene, "stick 1 -1", "wait 1", "down Shoot Button", "wait 1", "up Shoot Button", "stick 0 0", "wait 20");
 		Assert.Contains("AttackGround1Normal", state);
 
@@ -175,6 +174,9 @@ public class WeaponTests
 		Assert.IsType<PlayerDeathMovement>(scene.Hero.CurrentMovement);
 		Assert.Contains("PlayerDead", state);
 		Assert.Contains("die", state);
+		GunAttacks gun = (GunAttacks)scene.Hero.Attacks;
+		Assert.All(new[] { gun.gunRootTransform1, gun.gunRootTransform2, scene.Hero.Head, scene.Hero.Body },
+			bone => Assert.Equal(SkeletonUtilityBone.Mode.Follow, bone.GetComponent<SkeletonUtilityBone>().mode));
 	}
 
 	[Fact]

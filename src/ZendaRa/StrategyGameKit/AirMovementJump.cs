@@ -89,6 +89,7 @@ namespace ZendaRa.StrategyGameKit
         public override bool LosingControl()
         {
             jumpStart = false;
+            isJumpWall = false;
 
             return false;
         }
@@ -107,6 +108,7 @@ namespace ZendaRa.StrategyGameKit
 
             if (jumpStart)
             {
+                isButtonJump = false;
                 return false;
             }
 

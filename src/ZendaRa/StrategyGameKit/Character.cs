@@ -318,6 +318,12 @@ namespace ZendaRa.StrategyGameKit
 			if (playerDeath != null)
 			{
 				playerDeath.Dead(info);
+				// Asking it hands the gun, head and body bones to the death animation; it reads the
+				// gun's bones, so only an armed hero is asked.
+				if (Attacks != null)
+				{
+					playerDeath.WantsControl();
+				}
 			}
 			if (opponentDeath != null)
 			{

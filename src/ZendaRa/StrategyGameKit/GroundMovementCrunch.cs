@@ -185,8 +185,8 @@ namespace ZendaRa.StrategyGameKit
             d.D("run rolling...");
             if (!isAutoRun)
             {
-                // Rolling stops only after the button is released and isCanStopCrunch has been set
-                // from outside.
+                // Rolling stops only after the button or L is released and isCanStopCrunch has been
+                // set from outside.
                 if (isUp && isCanStopCrunch)
                 {
                     isRun = false;
@@ -196,7 +196,7 @@ namespace ZendaRa.StrategyGameKit
                 }
                 else
                 {
-                    if (input.rollingButton.ButtonState == ButtonState.UP)
+                    if (input.rollingButton.ButtonState == ButtonState.UP || UnityEngine.Input.GetKeyUp(KeyCode.L))
                     {
                         isUp = true;
                     }
