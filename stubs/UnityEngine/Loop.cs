@@ -23,6 +23,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal double until;
+        internal int frame;
     }
 
     /// <summary>The scene and the frame loop; driven through Host.</summary>
@@ -213,6 +214,7 @@ namespace UnityEngine
         static void Advance(Coroutine co)
         {
             co.until = 0;
+            co.frame = Time.frameCount;
             while (co.stack.Count > 0)
             {
                 IEnumerator e = co.stack.Peek();
@@ -261,7 +263,8 @@ namespace UnityEngine
             {
                 if (!coroutines.Contains(co)) continue;
                 if (co.owner.destroyed) { coroutines.Remove(co); continue; }
-                if (co.until > Time.timeD + 1e-6) continue;
+                // Like Unity, a coroutine that yielded in this frame resumes in a later one.
+                if (co.frame == Time.frameCount || co.until > Time.timeD + 1e-6) continue;
                 Advance(co);
             }
             foreach (var i in invokes.ToList())

@@ -20,10 +20,10 @@ public class DataAndProjectileTests
 		return go;
 	}
 
-	static void Shoot(string id, Character shooter, Vector3 from)
+	static void Shoot(string id, Character shooter, Vector3 from, int direction = 1)
 	{
 		ProjectileData data = Attacks.projectileDataDictionary[id];
-		Projectile.CreateProjectile(data, shooter, from, Vector3.right * data.speed, 1);
+		Projectile.CreateProjectile(data, shooter, from, Vector3.right * direction * data.speed, direction);
 	}
 
 	[Fact]
@@ -109,7 +109,7 @@ public class DataAndProjectileTests
 			top = Mathf.Max(top, near.transform.position.y);
 		}
 		Assert.InRange(top, box.blastUpHeigh - 0.2f, box.blastUpHeigh + 0.2f);
-		Assert.True(near.transform.position.x < -2.5f);
+		Assert.Equal(-2 - box.targetShift, near.transform.position.x, 1);
 		scene.Run("wait 20");
 		Assert.Equal(0, near.transform.position.y, 2);
 		Assert.IsNotType<BlastUpMovement>(near.CurrentMovement);
@@ -154,7 +154,8 @@ public class DataAndProjectileTests
 	[Fact]
 	public void ADamagePassProjectileGoesThroughTheFirstEnemyAndStopsAtTheLimit()
 	{
-		FightScene scene = FightSceneBuilder.Build();
+		// Armed, so the hero's last shot can kill (the kill force reads his attack).
+		FightScene scene = Scenes.Armed();
 		Character first = scene.Spawn("pistol", 4);
 		Character second = scene.Spawn("pistol", 9);
 		Projectile projectile = PooledProjectile().GetComponent<Projectile>();
@@ -166,6 +167,24 @@ public class DataAndProjectileTests
 		scene.Run("wait 15");
 		Assert.False(projectile.enabled);
 		Assert.True(second.Blood < 60);
+		// Out of the way: its shots at the hero would hit the first.
+		second.Die(null);
+
+		// Fired left past the first enemy alone, a flight blasts it left and ends by time short of
+		// the limit; the next flight of the same pooled projectile hurts that enemy again.
+		scene.Run("wait 100");
+		float x = first.transform.position.x;
+		Shoot("301", scene.Hero, new Vector3(x + 2, 1, 0), -1);
+		Assert.True(projectile.gameObject.activeSelf);
+		scene.Run("wait 30");
+		Assert.Equal(x - 2, first.transform.position.x, 1);
+		float blood = first.Blood;
+		scene.Run("wait 75");
+		Shoot("301", scene.Hero, first.transform.position + new Vector3(2, 1, 0), -1);
+		Assert.True(projectile.gameObject.activeSelf);
+		scene.Run("wait 5");
+		Assert.True(first.Blood < blood);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

@@ -191,19 +191,23 @@ public class EnemyTests
 	{
 		FightScene scene = ArmedScene();
 		Character enemy = scene.Spawn("pistol", 4);
+		// Looking away, it has not seen the hero when the blast throws it.
+		enemy.transform.localScale = Vector3.one;
 		scene.Run("wait 10");
 		ProjectileData shot = StrategyGameData.Instance.attackDataConfig.projectileDataDictionary["300"];
 		Projectile.CreateProjectile(shot, scene.Hero, scene.Hero.transform.position + Vector3.up, Vector3.right * shot.speed, 1);
 		Assert.True(Until(() => enemy.CurrentMovement is BlastUpMovement, 30));
-		float top = 0;
-		Until(() =>
+		float x = enemy.transform.position.x, top = 0;
+		Assert.True(Until(() =>
 		{
 			top = Mathf.Max(top, enemy.transform.position.y);
 			return !(enemy.CurrentMovement is BlastUpMovement);
-		}, 150);
+		}, 150));
 		Assert.InRange(top, 2.5f, 3.2f);
 		Assert.Equal(0f, enemy.transform.position.y, 2);
 		Assert.True(enemy.Grounded);
+		Assert.IsType<OpponentGroundMovementDigital>(enemy.CurrentMovement);
+		Assert.InRange(enemy.transform.position.x - x, 1.9f, 2.1f);
 	}
 
 	[Fact]

@@ -62,7 +62,7 @@ namespace ZendaRa.StrategyGameKit
                 blast.blastHeight = data.blastUpHeigh;
                 blast.speed = data.targetShiftTime > 0 ? data.targetShift / data.targetShiftTime : 0;
                 blast.direction = blast.speed == 0 ? Direction.None : direction > 0 ? Direction.Right : Direction.Left;
-                ZendaRaFramework.Instance.StartCoroutine(BlastUp(victim, blast));
+                ZendaRaFramework.Instance.StartCoroutine(BlastUp(victim, blast, data.targetShiftTime));
             }
             if (!string.IsNullOrEmpty(data.buffId))
             {
@@ -75,9 +75,9 @@ namespace ZendaRa.StrategyGameKit
         /// <summary>
         /// Hands the victim's BlastUpMovement control until it lands. The blast replaces the hurt
         /// reaction, and its animation keeps the walking movements (which wait for idle ones) off
-        /// until the landing hands the victim back to them.
+        /// until the landing hands the victim back to them. The sideways shift stops after shiftTime.
         /// </summary>
-        private static IEnumerator BlastUp(Character victim, BlastUpMovement blast)
+        private static IEnumerator BlastUp(Character victim, BlastUpMovement blast, float shiftTime)
         {
             OpponentDamageMovement hurt = victim.GetComponent<OpponentDamageMovement>();
             if (hurt != null)
@@ -89,6 +89,11 @@ namespace ZendaRa.StrategyGameKit
             do
             {
                 yield return null;
+                shiftTime -= Time.deltaTime;
+                if (shiftTime < 0.001f)
+                {
+                    blast.direction = Direction.None;
+                }
             }
             while (victim != null && victim.CurrentMovement == blast && (victim.Velocity.y > 0 || !victim.Grounded));
             if (victim != null && victim.CurrentMovement == blast && victim.State != CharacterState.Dead)

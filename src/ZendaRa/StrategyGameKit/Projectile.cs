@@ -28,6 +28,7 @@ namespace ZendaRa.StrategyGameKit
         private int groundLayerId;
         private int defenceLayerId;
         private int currPassiveNum;
+        private int direction;
 
         public Rigidbody2D Rigidbody2D
         {
@@ -102,12 +103,13 @@ namespace ZendaRa.StrategyGameKit
             currPassiveNum = 0;
             isHitDefence = false;
             damageBoxArray = projectileData.damageBoxs.Split('|');
-            // The set of characters already hit is created once and then reused across pool
-            // cycles.
+            // The set of characters already hit is created once and emptied on every use, so a
+            // pooled projectile starts with no remembered targets.
             if (targetHashSet == null)
             {
                 targetHashSet = new HashSet<int>();
             }
+            targetHashSet.Clear();
             // 设置刚体
             rgdbody2D.bodyType = RigidbodyType2D.Dynamic;
             rgdbody2D.velocity = shootVector;
@@ -257,6 +259,7 @@ namespace ZendaRa.StrategyGameKit
                 go.transform.GetChild(0).localPosition = projectileData.particleStartOffset;
             }
             Projectile projectile = go.GetComponent<Projectile>();
+            projectile.direction = direction;
             projectile.Init(projectileData, character, shootVector);
         }
 
@@ -275,8 +278,7 @@ namespace ZendaRa.StrategyGameKit
                     yield return new WaitForSeconds(damageBoxData.delayTime);
                 }
                 Vector3 basePosition = transform.position;
-                // Facing comes from the sign of the x scale; zero counts as left.
-                int direction = transform.localScale.x > 0 ? 1 : -1;
+                // Facing is the direction the projectile was fired in (1 right, -1 left).
                 Vector3 colliderPosition = basePosition;
                 ParticleManager.Instance.PlayEffect(damageBoxData.effectId, colliderPosition, character.transform, direction);
                 DamageBox.CreateDamageBox(
