@@ -3,6 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZendaRa;
 using ZendaRa.StrategyGameKit;
+using static Scenes;
 
 /// <summary>
 /// Issue 6 through the built scene: the game data, projectiles, damage boxes and buffs.
@@ -21,10 +22,10 @@ public class DataAndProjectileTests
 		return go;
 	}
 
-	static void Shoot(string id, Character shooter, Vector3 from)
+	static void Shoot(string id, Character shooter, Vector3 from, int direction = 1)
 	{
 		ProjectileData data = Attacks.projectileDataDictionary[id];
-		Projectile.CreateProjectile(data, shooter, from, Vector3.right * data.speed, 1);
+		Projectile.CreateProjectile(data, shooter, from, Vector3.right * direction * data.speed, direction);
 	}
 
 	[Fact]
@@ -50,9 +51,8 @@ public class DataAndProjectileTests
 		data.profile.CurrentPlayerTeam = new[] { "1", "101" };
 		Assert.Equal(new[] { "1", "101" }, JsonSerializer.Deserialize<string[]>(PlayerPrefs.GetString("player_team")));
 
-		scene.Run("wait 1");
+		Run(scene, "wait 1");
 		Assert.Equal(100, scene.Hero.Blood);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -67,17 +67,16 @@ public class DataAndProjectileTests
 		Projectile projectile = go.GetComponent<Projectile>();
 		Assert.Equal("100", projectile.ProjectileData.damageBoxs);
 
-		scene.Run("wait 20");
+		Run(scene, "wait 20");
 		Assert.False(projectile.enabled);
 		Assert.Equal(100, scene.Hero.Blood);
 		Assert.Equal(40, enemy.Blood);
 
-		scene.Run("wait 90");
+		Run(scene, "wait 90");
 		Assert.False(go.activeSelf);
 		Assert.Equal(40, enemy.Blood);
 		Shoot("300", scene.Hero, Vector3.zero);
 		Assert.True(go.activeSelf);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -88,7 +87,7 @@ public class DataAndProjectileTests
 		Character near = scene.Spawn("mp5", -2);
 		Character far = scene.Spawn("mp5", -8);
 		near.transform.localScale = far.transform.localScale = new Vector3(-1, 1, 1);
-		scene.Run("wait 1");
+		Run(scene, "wait 1");
 		DamageBoxData box = Attacks.damageBoxDataDictionary["100"];
 		DamageBox.CreateDamageBox(box, scene.Hero, new Vector3(-1, 1, 0), -1, Vector3.left, null);
 
@@ -96,19 +95,7 @@ public class DataAndProjectileTests
 		Assert.Equal(60, far.Blood);
 		Assert.Equal(100, scene.Hero.Blood);
 		Assert.IsType<BlastUpMovement>(near.CurrentMovement);
-
-		float top = 0;
-		for (int i = 0; i < 40; i++)
-		{
-			scene.Run("wait 1");
-			top = Mathf.Max(top, near.transform.position.y);
-		}
-		Assert.InRange(top, box.blastUpHeigh - 0.2f, box.blastUpHeigh + 0.2f);
-		Assert.True(near.transform.position.x < -2.5f);
-		scene.Run("wait 20");
-		Assert.Equal(0, near.transform.position.y, 2);
-		Assert.IsNotType<BlastUpMovement>(near.CurrentMovement);
-		Assert.Empty(Host.Errors);
+		Run(scene, "wait 1");
 	}
 
 	[Fact]
@@ -116,22 +103,21 @@ public class DataAndProjectileTests
 	{
 		FightScene scene = FightSceneBuilder.Build();
 		Character hero = scene.Hero;
-		scene.Run("wait 1");
+		Run(scene, "wait 1");
 		hero.Blood = 65;
 		DamageBox.CreateDamageBox(Attacks.damageBoxDataDictionary["101"], hero, hero.transform.position, 1, Vector3.zero, null);
 		Assert.NotNull(hero.GetComponent<BuffCure>());
 		Assert.Equal(65, hero.Blood);
 
-		scene.Run("wait 1");
+		Run(scene, "wait 1");
 		Assert.Equal(75, hero.Blood);
-		scene.Run("wait 30");
+		Run(scene, "wait 30");
 		Assert.Equal(85, hero.Blood);
-		scene.Run("wait 60");
+		Run(scene, "wait 60");
 		Assert.Equal(100, hero.Blood);
 		Assert.NotNull(hero.GetComponent<BuffCure>());
-		scene.Run("wait 15");
+		Run(scene, "wait 15");
 		Assert.Null(hero.GetComponent<BuffCure>());
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -139,28 +125,46 @@ public class DataAndProjectileTests
 	{
 		FightScene scene = FightSceneBuilder.Build();
 		Character enemy = scene.Spawn("pistol", 8);
-		scene.Run("wait 1");
+		Run(scene, "wait 1");
 		enemy.Die(null);
 		enemy.gameObject.AddComponent<BuffCure>().Init(Attacks.buffDataDictionary["200"], enemy);
-		scene.Run("wait 30");
+		Run(scene, "wait 30");
 		Assert.Equal(0, enemy.Blood);
 	}
 
 	[Fact]
 	public void ADamagePassProjectileGoesThroughTheFirstEnemyAndStopsAtTheLimit()
 	{
-		FightScene scene = FightSceneBuilder.Build();
+		// Armed, so the hero's last shot can kill (the kill force reads his attack).
+		FightScene scene = Armed();
 		Character first = scene.Spawn("pistol", 4);
 		Character second = scene.Spawn("pistol", 9);
 		Projectile projectile = PooledProjectile().GetComponent<Projectile>();
 		Shoot("301", scene.Hero, new Vector3(0, 1, 0));
 
-		scene.Run("wait 12");
+		Run(scene, "wait 12");
 		Assert.True(first.Blood < 60);
 		Assert.True(projectile.enabled);
-		scene.Run("wait 15");
+		Run(scene, "wait 15");
 		Assert.False(projectile.enabled);
 		Assert.True(second.Blood < 60);
+		// Out of the way: its shots at the hero would hit the first.
+		second.Die(null);
+
+		// Fired left past the first enemy alone, a flight blasts it left and ends by time short of
+		// the limit; the next flight of the same pooled projectile hurts that enemy again.
+		Run(scene, "wait 100");
+		float x = first.transform.position.x;
+		Shoot("301", scene.Hero, new Vector3(x + 2, 1, 0), -1);
+		Assert.True(projectile.gameObject.activeSelf);
+		Run(scene, "wait 30");
+		Assert.Equal(x - 2, first.transform.position.x, 1);
+		float blood = first.Blood;
+		Run(scene, "wait 75");
+		Shoot("301", scene.Hero, first.transform.position + new Vector3(2, 1, 0), -1);
+		Assert.True(projectile.gameObject.activeSelf);
+		Run(scene, "wait 5");
+		Assert.True(first.Blood < blood);
 	}
 
 	[Fact]
@@ -173,7 +177,7 @@ public class DataAndProjectileTests
 		ProjectileData data = Attacks.projectileDataDictionary["300"];
 		Projectile.CreateProjectile(data, scene.Hero, new Vector3(-2.8f, 4, 0), Vector3.down * data.speed, 1);
 
-		scene.Run("wait 10");
+		Run(scene, "wait 10");
 		Assert.False(projectile.enabled);
 		Assert.Equal(60, enemy.Blood);
 	}

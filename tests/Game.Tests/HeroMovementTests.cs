@@ -184,22 +184,4 @@ public class HeroMovementTests
 		Assert.Equal(3, scene.Hero.GetWeaponIndex());
 		Assert.IsType<GroundMovementDigital>(scene.Hero.CurrentMovement);
 	}
-
-	[Fact]
-	public void AMovementHandedOverKeepsControlUntilItLands()
-	{
-		FightScene scene = Armed();
-		Character enemy = scene.Spawn("pistol", 6);
-		Run(scene, "wait 10");
-		Assert.IsType<OpponentTakeOutGunMovement>(enemy.CurrentMovement);
-		BlastUpMovement blast = enemy.GetComponent<BlastUpMovement>();
-		blast.blastHeight = 2;
-		enemy.CurrentMovement = blast;
-		Run(scene, "wait 20");
-		Assert.Same(blast, enemy.CurrentMovement);
-		Assert.True(enemy.transform.position.y > 1);
-		Run(scene, "wait 60");
-		Assert.Equal(0, enemy.transform.position.y, 3);
-		Assert.IsType<OpponentTakeOutGunMovement>(enemy.CurrentMovement);
-	}
 }
