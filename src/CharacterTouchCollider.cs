@@ -35,6 +35,11 @@ public class CharacterTouchCollider : MonoBehaviour
         FightSceneView.Instance.jump += JumpButton;
     }
 
+    void OnDestroy()
+    {
+        FightSceneView.Instance.jump -= JumpButton;
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -124,6 +129,7 @@ public class CharacterTouchCollider : MonoBehaviour
                     jump.DoJump();
                     lastWallId = collider.gameObject.GetInstanceID();                    
                     jump.jumpFlagWithWall = true;
+                    StopAllCoroutines();
                     StartCoroutine("ReturnLeg");
                 }
             }
@@ -136,8 +142,8 @@ public class CharacterTouchCollider : MonoBehaviour
     }
 
     /// <summary>
-    /// Each wall jump starts its own timer, and every timer clears the flag after jumpStandTime
-    /// seconds.
+    /// Each wall jump restarts the timer, so the flag clears jumpStandTime seconds after the last
+    /// one.
     /// </summary>
     public IEnumerator ReturnLeg()
     {

@@ -18,8 +18,7 @@ public class ProjectileGizmo : MonoBehaviour {
     private Vector3 endPoint;
 
     /// <summary>
-    /// If neither collider type is present, isBoxCollider stays false and OnDrawGizmos will read a
-    /// null circle collider.
+    /// If neither collider type is present, isBoxCollider stays false and nothing is drawn.
     /// </summary>
     void OnEnable() {
         if (transform.HasComponent<BoxCollider2D>())
@@ -35,6 +34,8 @@ public class ProjectileGizmo : MonoBehaviour {
     }
 
     void OnDrawGizmos() {
+        // Looked up here too, as the editor draws gizmos without calling OnEnable.
+        OnEnable();
         // The gizmo matrix and color are saved here and restored at the end so later gizmo drawing
         // is not affected.
         Matrix4x4 temp = Gizmos.matrix;
@@ -61,7 +62,7 @@ public class ProjectileGizmo : MonoBehaviour {
             endPoint = new Vector3(offset.x - size.x/2, offset.y - size.y/2, 0);
             Gizmos.DrawLine(beginPoint, endPoint);
         }
-        else
+        else if (circleCollider2D != null)
         {
             offset = circleCollider2D.offset; 
             Gizmos.DrawSphere(offset, circleCollider2D.radius);

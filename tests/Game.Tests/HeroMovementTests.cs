@@ -81,6 +81,10 @@ public class HeroMovementTests
 		Assert.False(jump.isJumpWall);
 		Assert.InRange(Peak(scene, 80), 2.8f, 3.2f);
 		Assert.Equal(x, Pos(scene).x, 3);
+
+		// Once the hero is gone, the jump buttons call none of his handlers.
+		UnityEngine.Object.Destroy(scene.Hero.gameObject);
+		Run(scene, "wait 1", "click Button", "enter Jump Button", "exit Jump Button");
 	}
 
 	[Fact]

@@ -55,6 +55,10 @@ public class UiCameraSpineTests
 
 		scene.Hero.transform.position = new Vector3(10, 0, 0);
 		Assert.Contains("line (10.50, 0.00, 0.00) (12.50, 0.00, 0.00)", Run(scene, "gizmos"));
+
+		// With neither collider there is nothing to outline, and nothing throws.
+		new GameObject("no collider").AddComponent<ProjectileGizmo>();
+		Assert.StartsWith("gizmos 17", Run(scene, "gizmos"));
 	}
 
 	[Fact]

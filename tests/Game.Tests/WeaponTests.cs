@@ -79,6 +79,12 @@ public class WeaponTests
 			{
 				Run(scene, "down Shoot Button", "wait 1", "up Shoot Button");
 				Assert.True(Flashes(gun.gunManager.gunPointTransform2), "the second gun fires next");
+				// Aimed up, the bullet turns with the gun, along its flight.
+				before = Bullets();
+				Run(scene, "key W", "wait 20", "down Shoot Button", "wait 1", "up Shoot Button", "nokey W");
+				Bullet aimed = Assert.Single(Bullets().Except(before));
+				Assert.True(aimed.Rigidbody2D.velocity.y > 1);
+				Assert.Equal(0, Vector2.Angle(aimed.transform.right, aimed.Rigidbody2D.velocity), 1);
 			}
 		}
 	}
@@ -249,6 +255,11 @@ public class WeaponTests
 		Run(scene, "item 100001 0", "wait 60");
 		Take(scene, 2);
 		Assert.Equal(2, scene.Hero.GetWeaponIndex());
+
+		// So does a pickup of a weapon not owned, which the switch refuses.
+		scene.Hero.GetComponent<ChangeGunMovement>().PickUpWeapon(5);
+		Take(scene, 3);
+		Assert.Equal(3, scene.Hero.GetWeaponIndex());
 	}
 
 	[Fact]

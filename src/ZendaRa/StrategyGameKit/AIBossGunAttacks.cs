@@ -271,7 +271,7 @@ namespace ZendaRa.StrategyGameKit
         {
             GameObject projectileObject = ResourceManager.Instance.GetObjectFromPool("Prefab/Bullet/" + character.Attacks.AttackData.BulletName, true, 20, typeof(Bullet), false);
             projectileObject.transform.position = gunPointTransform.position;
-            projectileObject.transform.rotation = character.rootPos.localPosition.x > 0 ? gunPointTransform.rotation : Quaternion.Inverse(gunPointTransform.rotation);
+            projectileObject.transform.rotation = character.transform.localScale.x > 0 ? gunPointTransform.rotation : Quaternion.Inverse(gunPointTransform.rotation);
             Bullet bullet = projectileObject.GetComponent<Bullet>();
             bullet.Init();
             bullet.character = character;

@@ -331,9 +331,8 @@ namespace ZendaRa.StrategyGameKit
         {
             GameObject projectileObject = ResourceManager.Instance.GetObjectFromPool("Prefab/Bullet/" + character.Attacks.AttackData.BulletName, true, 20, typeof(Bullet), false);
             projectileObject.transform.position = gunPointTransform.position;
-            // The bullet's facing uses rootPos's local X while the velocity direction uses the
-            // object's scale.
-            projectileObject.transform.rotation = character.rootPos.localPosition.x > 0 ? gunPointTransform.rotation : Quaternion.Inverse(gunPointTransform.rotation);
+            // The bullet's facing, like the velocity direction, follows the object's scale.
+            projectileObject.transform.rotation = character.transform.localScale.x > 0 ? gunPointTransform.rotation : Quaternion.Inverse(gunPointTransform.rotation);
             Bullet bullet = projectileObject.GetComponent<Bullet>();
             bullet.Init();
             bullet.character = character;

@@ -101,7 +101,7 @@ namespace ZendaRa.StrategyGameKit
 
             // Pellets fan around the centre line; e.g. 5 pellets at 10 degrees gives offsets -20,
             // -10, 0, 10, 20 plus random jitter.
-            var rotateAngle = (i - attData.BulletNumPerTime / 2) * dir * attData.BulletAngle + Random.Range(-attData.BulletAngle * MaxScreenBoundGap, attData.BulletAngle * MaxScreenBoundGap);
+            var rotateAngle = (i - (attData.BulletNumPerTime - 1) / 2f) * dir * attData.BulletAngle + Random.Range(-attData.BulletAngle * MaxScreenBoundGap, attData.BulletAngle * MaxScreenBoundGap);
 
             Debugx.Log("angle.." + attData.BulletNumPerTime);
             projectileObject.transform.rotation *= Quaternion.Euler(0, 0, rotateAngle);

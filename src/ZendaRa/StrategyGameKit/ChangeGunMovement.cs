@@ -109,6 +109,7 @@ namespace ZendaRa.StrategyGameKit
                 // does not own are refused.
                 if (!CustomData.Instance.dataUnion.currWeapon.Contains("" + (1000 + changeIndex)))
                 {
+                    isPickUp = false;
                     return false;
                 }
                 // The old attack is disabled before the new one is enabled and initialised, so
@@ -141,6 +142,8 @@ namespace ZendaRa.StrategyGameKit
                 isDown = true;
                 return true;
             }
+            // A refused pickup is dropped, so weapon presses count again.
+            isPickUp = false;
             return false;
         }
 		//捡到武器

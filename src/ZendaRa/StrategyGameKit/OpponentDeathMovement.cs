@@ -113,8 +113,8 @@ namespace ZendaRa.StrategyGameKit
             string[] items = GameData.Instance.monsterDataDictionary[character.CharacterId].DropItem;
             int randomNum = Random.Range(0, 100);
             // DropItem holds the item id at index 0 and a chance at index 1; Range(0,100) gives 0
-            // to 99, so a chance of 30 drops on 31 of 100 rolls.
-            if (randomNum <= int.Parse(items[1]))
+            // to 99, so a chance of 30 drops on 30 of 100 rolls.
+            if (randomNum < int.Parse(items[1]))
             {
                 GameObject itemPrefab = ResourceManager.Instance.GetObjectFromPool("Prefab/ItemObject/ItemObject", true, 10, typeof(ItemObject), false);
                 itemPrefab.transform.position = character.transform.position+ Vector3.up*4;

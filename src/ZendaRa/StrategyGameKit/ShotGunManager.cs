@@ -63,9 +63,9 @@ namespace ZendaRa.StrategyGameKit
             projectileObject.transform.rotation = dir > 0 ? gunPointTransform.rotation :
                 Quaternion.Inverse(gunPointTransform.rotation);
 
-            // Integer division centres the fan. For example, 5 pellets at 10° give -20, -10, 0,
-            // 10, 20, plus up to ±2° of jitter. With an even count the fan leans to one side.
-            float rotateAngle = (i - attData.BulletNumPerTime / 2) * dir * attData.BulletAngle +
+            // The fan is centred. For example, 5 pellets at 10° give -20, -10, 0, 10, 20, plus up
+            // to ±2° of jitter; 4 give -15, -5, 5, 15.
+            float rotateAngle = (i - (attData.BulletNumPerTime - 1) / 2f) * dir * attData.BulletAngle +
                 Random.Range(-attData.BulletAngle * 0.2f, attData.BulletAngle * 0.2f);
             projectileObject.transform.rotation *= Quaternion.Euler(0, 0, rotateAngle);
             Bullet bullet = projectileObject.GetComponent<Bullet>();

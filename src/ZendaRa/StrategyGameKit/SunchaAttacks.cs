@@ -33,9 +33,9 @@ public class SunchaAttacks : GunAttacks
 					gunRootTransform2.rotation = baseRotation1Left * Quaternion.FromToRotation (Vector3.left, v) * Quaternion.Euler (0f, 0f, -adjustAngle2);
 				}
 			}
-			// Only the first bone's rest rotation is updated; the second eases back to the value
-			// stored at Init.
+			// Both bones keep their last aim, which they ease back to.
 			currGunRoot1 = gunRootTransform1.rotation;
+			currGunRoot2 = gunRootTransform2.rotation;
 		} else {
 			gunRootTransform1.rotation = Quaternion.Lerp (gunRootTransform1.rotation, currGunRoot1, Time.deltaTime * 2f);
 			gunRootTransform2.rotation = Quaternion.Lerp (gunRootTransform2.rotation, currGunRoot2, Time.deltaTime * 2f);

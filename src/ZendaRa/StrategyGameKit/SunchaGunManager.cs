@@ -108,7 +108,7 @@ namespace ZendaRa.StrategyGameKit
             GameObject obj = ResourceManager.Instance.GetObjectFromPool("Prefab/Bullet/" + character.Attacks.AttackData.BulletName, true, 20, typeof(Bullet));
             var gun = isLeftGun ? gunPointTransform2 : gunPointTransform;
             obj.transform.position = gun.position;
-            obj.transform.rotation = character.rootPos.localPosition.x > 0 ? gun.rotation : Quaternion.Inverse(gun.rotation);
+            obj.transform.rotation = character.rootPos.localScale.x > 0 ? gun.rotation : Quaternion.Inverse(gun.rotation);
 
             Bullet bullet           = obj.GetComponent<Bullet>();
             bullet.Init();
