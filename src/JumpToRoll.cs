@@ -108,7 +108,7 @@ public class JumpToRoll : MonoBehaviour
 			// clears isRolling and the character lands normally.
 			if (angle > rotateAngleLimit)
 			{
-				d.D("To Roll");
+				Debugx.Log("To Roll");
 				float x = character.rootPos.up.x;
 				float y = character.rootPos.up.y;
 				float facing = character.rootPos.right.x * character.rootPos.localScale.x;

@@ -13,13 +13,4 @@ namespace ZendaRa
             UnityEngine.Debug.Log(message);
         }
     }
-
-    public static class d
-    {
-        [Conditional("ZENDARA_DEBUG")]
-        public static void D(object message)
-        {
-            UnityEngine.Debug.Log(message);
-        }
-    }
 }

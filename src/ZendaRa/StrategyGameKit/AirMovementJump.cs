@@ -293,7 +293,7 @@ namespace ZendaRa.StrategyGameKit
 
         protected void MoveInY()
         {
-            d.D("move Y" + character.Grounded + " " + character.Velocity.y);
+            Debugx.Log("move Y" + character.Grounded + " " + character.Velocity.y);
             // On the first frame the upward velocity keeps this branch running even while still
             // grounded. For example, vy 10, g -20 and a frame of 0.02 give vy 9.6.
             if (character.Grounded == false || character.Velocity.y != 0)//不触碰地板或有向上或向下速度

@@ -182,7 +182,7 @@ namespace ZendaRa.StrategyGameKit
 
         public override bool DoMove()
         {
-            d.D("run rolling...");
+            Debugx.Log("run rolling...");
             if (!isAutoRun)
             {
                 // Rolling stops only after the button or L is released and isCanStopCrunch has been
