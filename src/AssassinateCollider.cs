@@ -19,7 +19,7 @@ public class AssassinateCollider : MonoBehaviour
 
 	private void Awake()
 	{
-		character = base.transform.GetComponentInParent<Character>();
+		character = transform.GetComponentInParent<Character>();
 		if (character != null)
 		{
 			ass = character.GetComponent<AssassinateMovement>();

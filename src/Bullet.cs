@@ -45,7 +45,7 @@ public class Bullet : PoolObject
 	{
 		// Scaled seconds, so during slow time the bullet lives longer in real time.
 		yield return new WaitForSeconds(5f);
-		ResourceManager.Instance.ReturnObjectToPool(base.gameObject, false);
+		ResourceManager.Instance.ReturnObjectToPool(gameObject, false);
 	}
 
 	public virtual void DestroySelf()
@@ -55,7 +55,7 @@ public class Bullet : PoolObject
 		{
 			component.enabled = false;
 		}
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	public void FixedUpdate()
@@ -98,7 +98,7 @@ public class Bullet : PoolObject
 			hurtBox.Damage(damageInfo);
 			if (character.CharacterId == "1001")
 			{
-				GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Fire/Fire", base.transform.position, null, character.FacingDirection, false);
+				GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Fire/Fire", transform.position, null, character.FacingDirection, false);
 				AudioManager.Instance.PlayTone("BombDamage");
 			}
 		}
@@ -109,7 +109,7 @@ public class Bullet : PoolObject
 		// Effects and sound play only while the sprite is visible.
 		if (spriteRenderer.enabled)
 		{
-			GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Blink/Blink", base.transform.position, null, character.FacingDirection, false);
+			GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Blink/Blink", transform.position, null, character.FacingDirection, false);
 			// The integer Random.Range excludes its upper bound, so this is always 1.
 			int soundIndex = UnityEngine.Random.Range(1, 2);
 			if (character.isSlowTime)
@@ -133,7 +133,7 @@ public class Bullet : PoolObject
 			if (component != null)
 			{
 				// Fixed impulse of 50 along the bullet's direction, whatever the bullet's speed.
-				component.AddForceAtPosition(rigidbody2D.velocity.normalized * 50f, base.transform.position, ForceMode2D.Impulse);
+				component.AddForceAtPosition(rigidbody2D.velocity.normalized * 50f, transform.position, ForceMode2D.Impulse);
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZendaRa;
 
 public class InitChange : MonoBehaviour
 {
@@ -9,7 +10,7 @@ public class InitChange : MonoBehaviour
 		SpriteRenderer[] componentsInChildren = GetComponentsInChildren<SpriteRenderer>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			global::ZendaRa.Debugx.Log("sprite");
+			Debugx.Log("sprite");
 			SpriteRenderer spriteRenderer = componentsInChildren[i];
 			// Adds the offset to each child sprite's existing order, so their order relative to
 			// each other is kept.

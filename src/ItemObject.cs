@@ -35,7 +35,7 @@ public class ItemObject : PoolObject
 		int spriteIndex = offset;
 		if (offset >= 7 && offset <= 12)
 		{
-			spriteIndex = int.Parse(itemId) - 100006;
+			spriteIndex = offset - 6;
 		}
 		if (offset == 13)
 		{
@@ -52,18 +52,18 @@ public class ItemObject : PoolObject
 
 	public void OnTriggerEnter2D(Collider2D collision)
 	{
-		global::ZendaRa.Debugx.Log("ontriger");
+		Debugx.Log("ontriger");
 		if (collision.tag == "Player")
 		{
-			global::ZendaRa.Debugx.Log("ontriger : player..");
+			Debugx.Log("ontriger : player..");
 			Character componentInParent = collision.GetComponentInParent<Character>();
 			// Throws if itemId has no entry in itemDataDictionary.
 			itemData = GameData.Instance.itemDataDictionary[itemId];
 			rig = GetComponent<Rigidbody2D>();
 			// A dead player does not consume the item, and it stays in place.
-			if (!(componentInParent.Blood <= 0f))
+			if (componentInParent.Blood > 0f)
 			{
-				global::ZendaRa.Debugx.Log("add a item : " + itemId);
+				Debugx.Log("add a item : " + itemId);
 				componentInParent.UseItem(itemData);
 				DestroySelf();
 			}
@@ -72,7 +72,7 @@ public class ItemObject : PoolObject
 
 	public void DestroySelf()
 	{
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	public void StartToFallDown()
@@ -102,9 +102,9 @@ public class ItemObject : PoolObject
 		{
 			Character componentInParent = collision.gameObject.GetComponentInParent<Character>();
 			itemData = GameData.Instance.itemDataDictionary[itemId];
-			if (!(componentInParent.Blood <= 0f))
+			if (componentInParent.Blood > 0f)
 			{
-				global::ZendaRa.Debugx.Log("add a item : " + itemId);
+				Debugx.Log("add a item : " + itemId);
 				componentInParent.UseItem(itemData);
 				DestroySelf();
 			}

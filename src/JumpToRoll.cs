@@ -55,15 +55,15 @@ public class JumpToRoll : MonoBehaviour
 
 	private void Start()
 	{
-		character = base.transform.GetComponentInParent<Character>();
+		character = transform.GetComponentInParent<Character>();
 		if (character != null)
 		{
 			roll = character.GetComponent<GroundMovementCrunch>();
 			air = character.GetComponent<AirMovementJump>();
 		}
 		preFootPos = character.feetPos.localPosition;
-		upAni = base.transform.Find("Up").GetComponent<SkeletonAnimation>();
-		downAni = base.transform.Find("Down").GetComponent<SkeletonAnimation>();
+		upAni = transform.Find("Up").GetComponent<SkeletonAnimation>();
+		downAni = transform.Find("Down").GetComponent<SkeletonAnimation>();
 		isCanCheck = true;
 		checkGroundHeadPos = character.transform.FindDeepChild("HurtBox/head");
 		checkGroundBodyPos = character.transform.FindDeepChild("HurtBox/body");
@@ -97,7 +97,7 @@ public class JumpToRoll : MonoBehaviour
 		// not erase the travel direction.
 		if (deltaX != 0f)
 		{
-			forecaseMoveDelta = character.transform.position.x - preX;
+			forecaseMoveDelta = deltaX;
 		}
 		if (isRolling)
 		{
@@ -119,7 +119,7 @@ public class JumpToRoll : MonoBehaviour
 				// tilt decides the roll direction.
 				if (forecaseMoveDelta == 0f)
 				{
-					global::ZendaRa.Debugx.Log("delta is zero");
+					Debugx.Log("delta is zero");
 					moveDir = character.rootPos.up.x;
 				}
 				else
@@ -163,7 +163,7 @@ public class JumpToRoll : MonoBehaviour
 			// reset on that contact.
 			if (!roll.isCollider)
 			{
-				global::ZendaRa.Debugx.Log("jump to roll");
+				Debugx.Log("jump to roll");
 				character.GetComponentInChildren<CharacterTouchCollider>().lastWallId = 0;
 				isRolling = true;
 			}

@@ -12,7 +12,7 @@ public class LimitCollider : MonoBehaviour
 	private void Start()
 	{
 		// Takes the Character from this object or its nearest parent that has one.
-		character = base.transform.GetComponentInParent<Character>();
+		character = transform.GetComponentInParent<Character>();
 	}
 
 	private void Update()

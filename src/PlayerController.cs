@@ -61,7 +61,7 @@ public class PlayerController : MonoBehaviour
 		input = (SingleJoyStickInput)character.input;
 		isStartCollect = true;
 		isCanEnterTime = true;
-		up = base.transform.FindDeepChild("up");
+		up = transform.FindDeepChild("up");
 	}
 
 	public void ChangeBullet()
@@ -97,7 +97,7 @@ public class PlayerController : MonoBehaviour
 		{
 			if (!character.isSlowTime)
 			{
-				global::ZendaRa.AudioManager.Instance.PlayTone("BulletTimeStart");
+				AudioManager.Instance.PlayTone("BulletTimeStart");
 			}
 			character.isSlowTime = true;
 			StartCoroutine(FightSceneView.Instance.IBulletTime());
@@ -142,7 +142,7 @@ public class PlayerController : MonoBehaviour
 					bulletRestoreTimer = 0f;
 					Time.timeScale = 1f;
 					character.isSlowTime = false;
-					global::ZendaRa.AudioManager.Instance.PlayTone("BulletTimeEnd");
+					AudioManager.Instance.PlayTone("BulletTimeEnd");
 					isStartCollect = true;
 					isCanEnterTime = false;
 				}
@@ -152,7 +152,7 @@ public class PlayerController : MonoBehaviour
 		{
 			// In the air during slow time, horizontal input spins the root at 90 degrees per unit
 			// of TimeManager.FrameTime. Positive input turns it clockwise.
-			character.rootPos.rotation *= Quaternion.Euler(0f, 0f, (0f - character.input.HorizontalAxisDigital) * 90 * TimeManager.FrameTime);
+			character.rootPos.rotation *= Quaternion.Euler(0f, 0f, -character.input.HorizontalAxisDigital * 90 * TimeManager.FrameTime);
 		}
 		if (!(character.CurrentMovement is GroundMovementCrunch) && character.Grounded)
 		{
@@ -169,9 +169,9 @@ public class PlayerController : MonoBehaviour
 	{
 		Vector3 joystickInputVector = ((SingleJoyStickInput)character.Input).JoystickInputVector;
 		float angle = Vector3.Angle(joystickInputVector, Vector3.right);
-		float verticalSign = ((joystickInputVector.y > 0f) ? 1 : (-1));
+		float verticalSign = joystickInputVector.y > 0f ? 1 : -1;
 		// With no input, head and body keep their last rotation.
-		if (!(joystickInputVector.magnitude > 0f))
+		if (joystickInputVector.magnitude <= 0f)
 		{
 			return;
 		}
@@ -183,8 +183,8 @@ public class PlayerController : MonoBehaviour
 		else if (character.LastFacedDirection == -1)
 		{
 			angle = Vector3.Angle(joystickInputVector, Vector3.left);
-			character.Head.rotation = Quaternion.Euler(new Vector3(0f, 0f, (0f - verticalSign) * angle * headRotate));
-			character.Body.rotation = Quaternion.Euler(new Vector3(0f, 0f, (0f - verticalSign) * angle * bodyRotate));
+			character.Head.rotation = Quaternion.Euler(new Vector3(0f, 0f, -verticalSign * angle * headRotate));
+			character.Body.rotation = Quaternion.Euler(new Vector3(0f, 0f, -verticalSign * angle * bodyRotate));
 		}
 	}
 }

@@ -5,7 +5,7 @@ using DG.Tweening;
 /// <summary>
 /// Uses the same two-bone aiming as ShotgunAttacks.
 /// </summary>
-public class SubmachineAttacks : ZendaRa.StrategyGameKit.ShotgunAttacks
+public class SubmachineAttacks : ShotgunAttacks
 {
    
 }

@@ -244,7 +244,7 @@ namespace ZendaRa.StrategyGameKit
 
                 shootVector = character.transform.localScale.x > 0 ? shootVector : -shootVector;
 
-                GameObject effect = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gunPointTransform.position, gunPointTransform, (int)character.FacingDirection);
+                GameObject effect = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gunPointTransform.position, gunPointTransform, character.FacingDirection);
                 effect.transform.rotation = gunPointTransform.rotation;
 
                 // Playing idle and stepping the Animator one frame restarts the attack clip even

@@ -150,7 +150,7 @@ namespace ZendaRa.StrategyGameKit
         {
             // Aiming needs the target, so it only runs once the player is spotted and the gun is
             // out.
-            if (isFindPlayer && player != null && isTakeOutGun && player !=null)
+            if (isFindPlayer && player != null && isTakeOutGun)
             {
                 Vector3 vec = (attackTargetPos.position - selfPos.position).normalized;
 
@@ -314,7 +314,7 @@ namespace ZendaRa.StrategyGameKit
             // flipped to point forward.
             shootVector = character.transform.localScale.x > 0 ? shootVector : -shootVector;
 
-            GameObject effect = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gunPointTransform.position, gunPointTransform, (int)character.FacingDirection);
+            GameObject effect = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gunPointTransform.position, gunPointTransform, character.FacingDirection);
             effect.transform.rotation = gunPointTransform.rotation;
 
             CreateBullet(shootVector.normalized * bulletPower);

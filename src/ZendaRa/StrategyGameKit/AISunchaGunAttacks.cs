@@ -59,7 +59,7 @@ namespace ZendaRa.StrategyGameKit
             shootVector = character.transform.localScale.x > 0 ? shootVector : -shootVector;
 
             Transform gun = isLeftGun ? gunPointTransform2 : gunPointTransform;
-            GameObject effect = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gun.position, gun, (int)character.FacingDirection);
+            GameObject effect = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gun.position, gun, character.FacingDirection);
             effect.transform.rotation = gun.rotation;
 
             // CreateBullet reads isLeftGun, so it must run before the flag is toggled below.

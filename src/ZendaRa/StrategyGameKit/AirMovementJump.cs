@@ -49,7 +49,7 @@ namespace ZendaRa.StrategyGameKit
         public override Movement Init(Character character)
         {
             // The character's input has to be a SingleJoyStickInput, or the cast throws.
-            input = (SingleJoyStickInput)character.input as SingleJoyStickInput;
+            input = (SingleJoyStickInput)character.input;
             FightSceneView.Instance.jump += JumpButton;
             touchCollider = GetComponentsInChildren<CharacterTouchCollider>();
             return base.Init(character);

@@ -128,10 +128,7 @@ namespace ZendaRa.StrategyGameKit
                 character.GunManager.Init();
 				// For a pickup the bones stay as they are; a normal switch hands them to the
 				// animation.
-				if (isPickUp)
-				{
-					;
-				}else
+				if (!isPickUp)
 				{
                		((GunAttacks)character.Attacks).gunRootTransform1.GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Follow;
                 	((GunAttacks)character.Attacks).gunRootTransform2.GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Follow;

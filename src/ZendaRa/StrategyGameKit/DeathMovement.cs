@@ -24,7 +24,7 @@ namespace ZendaRa.StrategyGameKit
         {
             // Drops a loose weapon with fixed forces, and an off-center force gives it spin.
             GameObject gunPrefab = Resources.Load("Prefab/Weapon/deathWeapon") as GameObject;
-            GameObject gun = GameObject.Instantiate(gunPrefab) as GameObject;
+            GameObject gun = GameObject.Instantiate(gunPrefab);
             gun.transform.position = transform.Find("skeleton/collider/shenzi").position;
             gun.GetComponent<Rigidbody2D>().AddForce(new Vector2(-1000, -200));
             gun.GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(-300, 400), gun.transform.position + new Vector3(5, 0, 0));
@@ -33,7 +33,7 @@ namespace ZendaRa.StrategyGameKit
             character.transform.Find("skeleton").GetComponent<Spine.Unity.Modules.SkeletonRagdoll2D>().Apply();
             Transform weaponBone = character.transform.Find("skeleton/SkeletonUtility-Root");
             weaponBone.Find("root/touying").GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Override;
-            Vector3 hColor = character.transform.Find("skeleton/collider/" + weaponName).transform.position;
+            Vector3 hColor = character.transform.Find("skeleton/collider/" + weaponName).position;
             // The shadow keeps its own height and slides to 3.8 units left of the weapon bone over
             // 1 second.
             hColor = new Vector3(hColor.x, weaponBone.Find("root/touying").position.y, hColor.z);

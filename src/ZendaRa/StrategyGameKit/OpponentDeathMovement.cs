@@ -15,7 +15,7 @@ namespace ZendaRa.StrategyGameKit
 
 		public override Movement Init( Character character )
 		{
-			animation = ZendaRa.StrategyGameKit.AnimationState.idle0;
+			animation = AnimationState.idle0;
 			return base.Init( character );
 		}
 	
@@ -56,7 +56,7 @@ namespace ZendaRa.StrategyGameKit
                 RebackToNormalGravity();
                 // 死亡后力的作用
                 Rigidbody2D rigidbody = damageInfo.shootPart.GetComponent<Rigidbody2D>();
-                if (rigidbody != null && damageInfo != null)
+                if (rigidbody != null)
                 {
                     // Push direction is the causer's normalized velocity; with KillPower 2 the
                     // force magnitude is 20000.

@@ -15,7 +15,7 @@ namespace ZendaRa.StrategyGameKit
 
 		public override Movement Init( Character character )
 		{
-			animation = ZendaRa.StrategyGameKit.AnimationState.walk0;
+			animation = AnimationState.walk0;
 			return base.Init( character );
 		}
 	
