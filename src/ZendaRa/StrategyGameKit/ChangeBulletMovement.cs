@@ -49,9 +49,9 @@ namespace ZendaRa.StrategyGameKit
             get
             {
                 int index=character.GetComponent<ChangeGunMovement>().WeaponIndex;
-                // The reload animation is 2034 plus the current weapon index, so those enum values
-                // must stay in order.
-                ani=(AnimationState)(2034+index);
+                // The reload animation of the current weapon, so the change_bullet values must stay
+                // in order.
+                ani=AnimationState.change_bullet0+index;
                 return ani;
             }
         }

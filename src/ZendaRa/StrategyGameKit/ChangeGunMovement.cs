@@ -48,12 +48,12 @@ namespace ZendaRa.StrategyGameKit
             {
 				if (!isDown)
 				{
-					// Switch animations are 2007 plus index before the switch and 2027 plus index
+					// The weapon's attackgun animation before the switch, its replace_attackgun one
 					// while it is in progress.
-					ani=(AnimationState)(2007+WeaponIndex);
+					ani=AnimationState.attackgun0+WeaponIndex;
 				}else
 				{
-					ani=(AnimationState)(2027+WeaponIndex);
+					ani=AnimationState.replace_attackgun0+WeaponIndex;
 				}
                 return ani;
             }
