@@ -42,11 +42,11 @@ public class AssassinateCollider : MonoBehaviour
 		// left rules out right_ground.
 		if ((assDir == AssassinateDir.left_ground || assDir == AssassinateDir.right_ground) && character.Grounded && ((facing == 1 && assDir != AssassinateDir.left_ground) || (-1 == facing && assDir != AssassinateDir.right_ground)))
 		{
-			Character component = collision.GetComponent<Character>();
-			if (component != null)
+			Character target = collision.GetComponent<Character>();
+			if (target != null)
 			{
 				isInAssRange = true;
-				ass.assedCharacter = component;
+				ass.assedCharacter = target;
 				ass.assDir = assDir;
 				ass.isInAssRange = true;
 			}
@@ -55,11 +55,11 @@ public class AssassinateCollider : MonoBehaviour
 		// facing is ruled out.
 		if (assDir != AssassinateDir.left_ground && assDir != AssassinateDir.right_ground && !character.Grounded && ((facing == 1 && assDir != AssassinateDir.left_jump) || (-1 == facing && assDir != AssassinateDir.right_jump)))
 		{
-			Character component2 = collision.GetComponent<Character>();
-			if (component2 != null)
+			Character target = collision.GetComponent<Character>();
+			if (target != null)
 			{
 				isInAssRange = true;
-				ass.assedCharacter = component2;
+				ass.assedCharacter = target;
 				ass.assDir = assDir;
 				ass.isInAssRange = true;
 			}

@@ -17,7 +17,7 @@ public class Bullet : PoolObject
 
 	public Character character;
 
-	private HashSet<GameObject> objs = new HashSet<GameObject>();
+	private HashSet<GameObject> hitCharacters = new HashSet<GameObject>();
 
 	public Rigidbody2D Rigidbody2D => rigidbody2D;
 
@@ -27,13 +27,13 @@ public class Bullet : PoolObject
 	{
 		// Cleared so a reused bullet can hit characters it already hit before it went back to the
 		// pool.
-		objs.Clear();
+		hitCharacters.Clear();
 		rigidbody2D = GetComponent<Rigidbody2D>();
 		spriteRenderer = GetComponent<SpriteRenderer>();
-		Collider2D component = GetComponent<Collider2D>();
-		if (component != null)
+		Collider2D bulletCollider = GetComponent<Collider2D>();
+		if (bulletCollider != null)
 		{
-			component.enabled = true;
+			bulletCollider.enabled = true;
 		}
 		// Stops any earlier return timer, so a re-initialised bullet gets a single fresh 5-second
 		// timer.
@@ -50,10 +50,10 @@ public class Bullet : PoolObject
 
 	public virtual void DestroySelf()
 	{
-		Collider2D component = GetComponent<Collider2D>();
-		if (component != null)
+		Collider2D bulletCollider = GetComponent<Collider2D>();
+		if (bulletCollider != null)
 		{
-			component.enabled = false;
+			bulletCollider.enabled = false;
 		}
 		Destroy(gameObject);
 	}
@@ -65,15 +65,15 @@ public class Bullet : PoolObject
 
 	public void OnTriggerEnter2D(Collider2D collision)
 	{
-		CharacterHurtBox component = collision.GetComponent<CharacterHurtBox>();
-		if (component != null)
+		CharacterHurtBox hurtBox = collision.GetComponent<CharacterHurtBox>();
+		if (hurtBox != null)
 		{
 			// Passes through its owner's own hurt boxes without being removed.
-			if (component.Character == character)
+			if (hurtBox.Character == character)
 			{
 				return;
 			}
-			HitCharacter(component);
+			HitCharacter(hurtBox);
 			DestroySelf();
 		}
 		if (collision.gameObject.layer == LayerMask.NameToLayer("ground") || collision.gameObject.layer == LayerMask.NameToLayer("Wall"))
@@ -91,14 +91,14 @@ public class Bullet : PoolObject
 	public virtual void HitCharacter(CharacterHurtBox hurtBox)
 	{
 		// A character with several hurt boxes takes damage only once from each bullet.
-		if (!objs.Contains(hurtBox.Character.gameObject))
+		if (!hitCharacters.Contains(hurtBox.Character.gameObject))
 		{
-			objs.Add(hurtBox.Character.gameObject);
+			hitCharacters.Add(hurtBox.Character.gameObject);
 			DamageInfo damageInfo = new DamageInfo(null, rigidbody2D.velocity, null, character);
 			hurtBox.Damage(damageInfo);
 			if (character.CharacterId == "1001")
 			{
-				GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Fire/Fire", transform.position, null, character.FacingDirection, false);
+				Singleton<ParticleManager>.Instance.PlayEffect("Fire/Fire", transform.position, null, character.FacingDirection, false);
 				AudioManager.Instance.PlayTone("BombDamage");
 			}
 		}
@@ -109,7 +109,7 @@ public class Bullet : PoolObject
 		// Effects and sound play only while the sprite is visible.
 		if (spriteRenderer.enabled)
 		{
-			GameObject gameObject = Singleton<ParticleManager>.Instance.PlayEffect("Blink/Blink", transform.position, null, character.FacingDirection, false);
+			GameObject effect = Singleton<ParticleManager>.Instance.PlayEffect("Blink/Blink", transform.position, null, character.FacingDirection, false);
 			// The integer Random.Range excludes its upper bound, so this is always 1.
 			int soundIndex = UnityEngine.Random.Range(1, 2);
 			if (character.isSlowTime)
@@ -121,19 +121,19 @@ public class Bullet : PoolObject
 				AudioManager.Instance.PlayTone("AttackGround" + soundIndex + "Normal");
 			}
 			Vector2 normalized = rigidbody2D.velocity.normalized;
-			gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.right, normalized);
+			effect.transform.rotation = Quaternion.FromToRotation(Vector3.right, normalized);
 		}
 	}
 
-	public virtual void HitMoveItem(GameObject groundObj)
+	public virtual void HitMoveItem(GameObject moveItem)
 	{
 		if (spriteRenderer.enabled)
 		{
-			Rigidbody2D component = groundObj.GetComponent<Rigidbody2D>();
-			if (component != null)
+			Rigidbody2D itemBody = moveItem.GetComponent<Rigidbody2D>();
+			if (itemBody != null)
 			{
 				// Fixed impulse of 50 along the bullet's direction, whatever the bullet's speed.
-				component.AddForceAtPosition(rigidbody2D.velocity.normalized * 50f, transform.position, ForceMode2D.Impulse);
+				itemBody.AddForceAtPosition(rigidbody2D.velocity.normalized * 50f, transform.position, ForceMode2D.Impulse);
 			}
 		}
 	}

@@ -7,11 +7,11 @@ public class InitChange : MonoBehaviour
 
 	private void Awake()
 	{
-		SpriteRenderer[] componentsInChildren = GetComponentsInChildren<SpriteRenderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
+		for (int i = 0; i < sprites.Length; i++)
 		{
 			Debugx.Log("sprite");
-			SpriteRenderer spriteRenderer = componentsInChildren[i];
+			SpriteRenderer spriteRenderer = sprites[i];
 			// Adds the offset to each child sprite's existing order, so their order relative to
 			// each other is kept.
 			spriteRenderer.sortingOrder += sortingLayer;

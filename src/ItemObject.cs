@@ -56,15 +56,15 @@ public class ItemObject : PoolObject
 		if (collision.tag == "Player")
 		{
 			Debugx.Log("ontriger : player..");
-			Character componentInParent = collision.GetComponentInParent<Character>();
+			Character player = collision.GetComponentInParent<Character>();
 			// Throws if itemId has no entry in itemDataDictionary.
 			itemData = GameData.Instance.itemDataDictionary[itemId];
 			rig = GetComponent<Rigidbody2D>();
 			// A dead player does not consume the item, and it stays in place.
-			if (componentInParent.Blood > 0f)
+			if (player.Blood > 0f)
 			{
 				Debugx.Log("add a item : " + itemId);
-				componentInParent.UseItem(itemData);
+				player.UseItem(itemData);
 				DestroySelf();
 			}
 		}
@@ -100,12 +100,12 @@ public class ItemObject : PoolObject
 		// While still solid, for example mid-fall, touching the player applies it as well.
 		if (collision.gameObject.tag == "Player")
 		{
-			Character componentInParent = collision.gameObject.GetComponentInParent<Character>();
+			Character player = collision.gameObject.GetComponentInParent<Character>();
 			itemData = GameData.Instance.itemDataDictionary[itemId];
-			if (componentInParent.Blood > 0f)
+			if (player.Blood > 0f)
 			{
 				Debugx.Log("add a item : " + itemId);
-				componentInParent.UseItem(itemData);
+				player.UseItem(itemData);
 				DestroySelf();
 			}
 		}

@@ -33,7 +33,7 @@ public class JumpToRoll : MonoBehaviour
 
 	private float currDir;
 
-	private float forecaseMoveDelta;
+	private float lastMoveDelta;
 
 	public Vector3 preFootPos;
 
@@ -72,7 +72,7 @@ public class JumpToRoll : MonoBehaviour
 
 	public void StartCalculateXDelta()
 	{
-		forecaseMoveDelta = 0f;
+		lastMoveDelta = 0f;
 	}
 
 	private void Update()
@@ -97,7 +97,7 @@ public class JumpToRoll : MonoBehaviour
 		// not erase the travel direction.
 		if (deltaX != 0f)
 		{
-			forecaseMoveDelta = deltaX;
+			lastMoveDelta = deltaX;
 		}
 		if (isRolling)
 		{
@@ -117,14 +117,14 @@ public class JumpToRoll : MonoBehaviour
 				air.LostJump();
 				// If no horizontal motion has been seen since StartCalculateXDelta, the body's
 				// tilt decides the roll direction.
-				if (forecaseMoveDelta == 0f)
+				if (lastMoveDelta == 0f)
 				{
 					Debugx.Log("delta is zero");
 					moveDir = character.rootPos.up.x;
 				}
 				else
 				{
-					moveDir = forecaseMoveDelta;
+					moveDir = lastMoveDelta;
 				}
 				roll.fallDir = Mathf.Sign(moveDir);
 				// Turns the tilt into an animation position: 90° gives 0.25, or 0.75 once flipped

@@ -38,10 +38,10 @@ public class ProjectileGizmo : MonoBehaviour {
         OnEnable();
         // The gizmo matrix and color are saved here and restored at the end so later gizmo drawing
         // is not affected.
-        Matrix4x4 temp = Gizmos.matrix;
+        Matrix4x4 oldMatrix = Gizmos.matrix;
         Gizmos.matrix = transform.localToWorldMatrix;
 
-        Color temp2 = Gizmos.color;
+        Color oldColor = Gizmos.color;
         Gizmos.color = m_Color;
         if (isBoxCollider)
         {
@@ -68,8 +68,8 @@ public class ProjectileGizmo : MonoBehaviour {
             Gizmos.DrawSphere(offset, circleCollider2D.radius);
         }
        
-        Gizmos.color = temp2;
-        Gizmos.matrix = temp;
+        Gizmos.color = oldColor;
+        Gizmos.matrix = oldMatrix;
     }
 
 }

@@ -159,8 +159,8 @@ namespace ZendaRa.StrategyGameKit
 
         public override void InitAttack()
         {
-            string attackData = GameData.Instance.monsterDataDictionary[character.CharacterId].AttackId;
-            AttackData = GameData.Instance.attackDataDictionary[attackData];
+            string attackId = GameData.Instance.monsterDataDictionary[character.CharacterId].AttackId;
+            AttackData = GameData.Instance.attackDataDictionary[attackId];
         }
 
         public override bool WantsAttack()

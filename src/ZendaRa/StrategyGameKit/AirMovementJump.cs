@@ -190,20 +190,20 @@ namespace ZendaRa.StrategyGameKit
 
             if (character.isSlowTime == false)
             {
-                RaycastHit2D[] left1 = new RaycastHit2D[1];
-                RaycastHit2D[] right1 = new RaycastHit2D[1];
+                RaycastHit2D[] leftHits = new RaycastHit2D[1];
+                RaycastHit2D[] rightHits = new RaycastHit2D[1];
                 float disl = Max_WallDistance;
                 float disr = Max_WallDistance;
-                int id = Physics2D.RaycastNonAlloc(transform.position, Vector2.left, left1, 5, 1 << LayerMask.NameToLayer("Wall"));
-                int idt = Physics2D.RaycastNonAlloc(transform.position, Vector2.right, right1, 5, 1 << LayerMask.NameToLayer("Wall"));
+                int leftCount = Physics2D.RaycastNonAlloc(transform.position, Vector2.left, leftHits, 5, 1 << LayerMask.NameToLayer("Wall"));
+                int rightCount = Physics2D.RaycastNonAlloc(transform.position, Vector2.right, rightHits, 5, 1 << LayerMask.NameToLayer("Wall"));
                 // A wall to the left gives disl > disr, and so dirWall 1. A wall to the right
                 // gives dirWall -1, and it wins when both sides hit.
-                if (id > 0) { disl = 1; disr = -1; }
-                if (idt > 0) { disl = -1; disr = 1; }
+                if (leftCount > 0) { disl = 1; disr = -1; }
+                if (rightCount > 0) { disl = -1; disr = 1; }
 
                 if (isJumpWall)
                 {
-                    if (id != 0 || idt != 0)
+                    if (leftCount != 0 || rightCount != 0)
                     {
                         if (disl == Max_WallDistance && disr == Max_WallDistance)
                         {
@@ -220,7 +220,7 @@ namespace ZendaRa.StrategyGameKit
                 }
                 else
                 {
-                    if (id != 0 || idt != 0)
+                    if (leftCount != 0 || rightCount != 0)
                     {
                         int dirWall = disl > disr ? 1 : -1;
                         // The tilt away from upright grows only while it is smaller than

@@ -31,13 +31,13 @@ namespace ZendaRa.StrategyGameKit
             string weaponName = "shenzi";
             // Ragdoll is applied before the shadow bone is moved and the layers are changed.
             character.transform.Find("skeleton").GetComponent<Spine.Unity.Modules.SkeletonRagdoll2D>().Apply();
-            Transform weaponBone = character.transform.Find("skeleton/SkeletonUtility-Root");
-            weaponBone.Find("root/touying").GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Override;
-            Vector3 hColor = character.transform.Find("skeleton/collider/" + weaponName).position;
+            Transform utilityRoot = character.transform.Find("skeleton/SkeletonUtility-Root");
+            utilityRoot.Find("root/touying").GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Override;
+            Vector3 shadowTarget = character.transform.Find("skeleton/collider/" + weaponName).position;
             // The shadow keeps its own height and slides to 3.8 units left of the weapon bone over
             // 1 second.
-            hColor = new Vector3(hColor.x, weaponBone.Find("root/touying").position.y, hColor.z);
-            weaponBone.Find("root/touying").DOMove((hColor + new Vector3(-3.8f, 0, 0)), 1, false);
+            shadowTarget = new Vector3(shadowTarget.x, utilityRoot.Find("root/touying").position.y, shadowTarget.z);
+            utilityRoot.Find("root/touying").DOMove((shadowTarget + new Vector3(-3.8f, 0, 0)), 1, false);
             Collider2D[] collider2Ds = character.transform.GetComponentsInChildren<Collider2D>();
             for (int i = 0; i < collider2Ds.Length; i++)
             {

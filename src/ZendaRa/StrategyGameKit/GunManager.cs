@@ -75,10 +75,10 @@ namespace ZendaRa.StrategyGameKit
                 prefabName = prefabNames[2];
             //创建并从pool中获取Create and get from pool
 
-            var gameObject = ResourceManager.Instance.GetObjectFromPool(
+            var shellCase = ResourceManager.Instance.GetObjectFromPool(
                 "Prefab/ShellCase/" + prefabName, true, 20, typeof(Bullet), false
                 );
-            gameObject.transform.position = shellCasePos.position;
+            shellCase.transform.position = shellCasePos.position;
 
             // 给弹壳添加力 
             //Add random force on the shell
@@ -88,10 +88,10 @@ namespace ZendaRa.StrategyGameKit
             float shellCaseYPowerMax = CustomData.Instance.dataUnion.shellCaseYPowerMax;
             // Random torque-like push at a point one unit to the right, so cases spin differently
             // each time.
-            gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(3 * Random.Range(-10, 10) * new Vector3(0, 1, 0), gameObject.transform.position + new Vector3(1, 0, 0));
+            shellCase.GetComponent<Rigidbody2D>().AddForceAtPosition(3 * Random.Range(-10, 10) * new Vector3(0, 1, 0), shellCase.transform.position + new Vector3(1, 0, 0));
             // The X force follows rootPos scale sign, so cases fly behind whichever way the
             // character faces.
-            gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(character.rootPos.localScale.x * Random.Range(shellCaseXPowerMin, shellCaseXPowerMax), Random.Range(shellCaseYPowerMin, shellCaseYPowerMax)));
+            shellCase.GetComponent<Rigidbody2D>().AddForce(new Vector2(character.rootPos.localScale.x * Random.Range(shellCaseXPowerMin, shellCaseXPowerMax), Random.Range(shellCaseYPowerMin, shellCaseYPowerMax)));
         }
 
         /// <summary>
@@ -107,8 +107,8 @@ namespace ZendaRa.StrategyGameKit
 
             // 特效 
             //effect  
-            var gameObject = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gunPointTransform.position, gunPointTransform, character.FacingDirection, false);
-            gameObject.transform.rotation = gunPointTransform.rotation;
+            var effect = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gunPointTransform.position, gunPointTransform, character.FacingDirection, false);
+            effect.transform.rotation = gunPointTransform.rotation;
 
             // 创建子弹 
             //create bullet 
@@ -135,16 +135,16 @@ namespace ZendaRa.StrategyGameKit
         public virtual void CreateBullet(Vector3 shootVector)
         {
 
-            var gameObject = ResourceManager.Instance.GetObjectFromPool(
+            var projectileObject = ResourceManager.Instance.GetObjectFromPool(
                 "Prefab/Bullet/" + character.Attacks.AttackData.BulletName, true, 20, typeof(Bullet), false
                 );
-            gameObject.transform.position = gunPointTransform.position;
+            projectileObject.transform.position = gunPointTransform.position;
             // When mirrored, the inverse rotation turns the bullet's sprite to match the flipped
             // gun.
-            gameObject.transform.rotation = character.transform.localScale.x > 0 ? gunPointTransform.rotation :
+            projectileObject.transform.rotation = character.transform.localScale.x > 0 ? gunPointTransform.rotation :
                 Quaternion.Inverse(gunPointTransform.rotation);
 
-            Bullet bullet = gameObject.GetComponent<Bullet>();
+            Bullet bullet = projectileObject.GetComponent<Bullet>();
             bullet.Init();
             bullet.character = character;
             bullet.Rigidbody2D.bodyType = RigidbodyType2D.Dynamic;

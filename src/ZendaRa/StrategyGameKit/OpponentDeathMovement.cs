@@ -70,8 +70,8 @@ namespace ZendaRa.StrategyGameKit
                     }
                     else
                     {
-                        int tem = Random.Range(1, 4);
-						AudioManager.Instance.PlayTone("OpponentDamage" + tem.ToString());
+                        int soundIndex = Random.Range(1, 4);
+						AudioManager.Instance.PlayTone("OpponentDamage" + soundIndex.ToString());
                     }
                 }
 				EnableCollier();
@@ -80,8 +80,8 @@ namespace ZendaRa.StrategyGameKit
             {
                 RebackToNormalGravity();
                 EnableCollier();
-                int tem = Random.Range(1, 4);
-				AudioManager.Instance.PlayTone("OpponentDamage" + tem.ToString());
+                int soundIndex = Random.Range(1, 4);
+				AudioManager.Instance.PlayTone("OpponentDamage" + soundIndex.ToString());
             }
             // Gold is paid on every death, whether or not a DamageInfo was given.
             GameData.Instance.profileList[0].Gold += (int)character.MonsterInfo.Coin;
@@ -116,9 +116,9 @@ namespace ZendaRa.StrategyGameKit
             // to 99, so a chance of 30 drops on 30 of 100 rolls.
             if (randomNum < int.Parse(items[1]))
             {
-                GameObject itemPrefab = ResourceManager.Instance.GetObjectFromPool("Prefab/ItemObject/ItemObject", true, 10, typeof(ItemObject), false);
-                itemPrefab.transform.position = character.transform.position+ Vector3.up*4;
-                ItemObject itemObject = itemPrefab.GetComponent<ItemObject>();
+                GameObject droppedItem = ResourceManager.Instance.GetObjectFromPool("Prefab/ItemObject/ItemObject", true, 10, typeof(ItemObject), false);
+                droppedItem.transform.position = character.transform.position+ Vector3.up*4;
+                ItemObject itemObject = droppedItem.GetComponent<ItemObject>();
                 itemObject.itemId = items[0];
                 Debugx.Log(items[0]);
                 if (itemObject != null)

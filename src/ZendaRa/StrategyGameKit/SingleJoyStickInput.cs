@@ -246,17 +246,17 @@ namespace ZendaRa.StrategyGameKit
 
             if (index != -1)
             {
-                ButtonState BTS = weaponButtons[index].ButtonState;
+                ButtonState state = weaponButtons[index].ButtonState;
                 // A DOWN state is reset to NONE once read, so each press is reported once. The
                 // gun's IsDown flag is cleared at the same time.
-                if (BTS == ButtonState.DOWN)
+                if (state == ButtonState.DOWN)
                 {
                     weaponButtons[index].ButtonState = ButtonState.NONE;
                     ChangeGunMovement.Instance.IsDown = false;
                 }
 
 
-                return BTS;
+                return state;
             }
             return ButtonState.NONE;
         }

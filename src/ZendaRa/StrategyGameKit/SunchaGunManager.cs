@@ -29,8 +29,8 @@ namespace ZendaRa.StrategyGameKit
             // flips.
             forceV     = this.character.rootPos.localScale.x > 0 ? forceV : -forceV;
             Transform gun       = isLeftGun ? gunPointTransform2 : gunPointTransform;
-            GameObject obj      = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gun.position, gun, character.FacingDirection, false);
-            obj.transform.rotation = gun.rotation;
+            GameObject effect   = Singleton<ParticleManager>.Instance.PlayEffect("fight/SparkyMuzzleFire", gun.position, gun, character.FacingDirection, false);
+            effect.transform.rotation = gun.rotation;
             // This must run before isLeftGun flips below, so the bullet leaves the same muzzle as
             // the flash.
             CreateBullet(forceV.normalized * power);
@@ -91,26 +91,26 @@ namespace ZendaRa.StrategyGameKit
             {
                 shellCaseName = shellCaseNames[2];
             }
-			GameObject gameObject = ResourceManager.Instance.GetObjectFromPool("Prefab/ShellCase/" + shellCaseName, true, 20, typeof(Bullet));
-            gameObject.transform.position = isLeftGun ? shellCasePos2.position : shellCasePos.position;
+			GameObject shellCase = ResourceManager.Instance.GetObjectFromPool("Prefab/ShellCase/" + shellCaseName, true, 20, typeof(Bullet));
+            shellCase.transform.position = isLeftGun ? shellCasePos2.position : shellCasePos.position;
 			float shellCaseXPowerMin = CustomData.Instance.dataUnion.shellCaseXPowerMin;
 			float shellCaseXPowerMax = CustomData.Instance.dataUnion.shellCaseXPowerMax;
 			float shellCaseYPowerMin = CustomData.Instance.dataUnion.shellCaseYPowerMin;
 			float shellCaseYPowerMax = CustomData.Instance.dataUnion.shellCaseYPowerMax;
 			// The int overload of Random.Range gives -10 to 9, so the force is -30 to 27. Applied
 			// one unit to the right, it spins the casing.
-			gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(3f * UnityEngine.Random.Range(-10, 10) * new Vector3(0f, 1f, 0f), gameObject.transform.position + new Vector3(1f, 0f, 0f));
+			shellCase.GetComponent<Rigidbody2D>().AddForceAtPosition(3f * UnityEngine.Random.Range(-10, 10) * new Vector3(0f, 1f, 0f), shellCase.transform.position + new Vector3(1f, 0f, 0f));
 			// The X push is signed by the root scale, so casings fly out on the facing side.
-			gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(this.character.rootPos.localScale.x * UnityEngine.Random.Range(shellCaseXPowerMin, shellCaseXPowerMax), UnityEngine.Random.Range(shellCaseYPowerMin, shellCaseYPowerMax)));
+			shellCase.GetComponent<Rigidbody2D>().AddForce(new Vector2(this.character.rootPos.localScale.x * UnityEngine.Random.Range(shellCaseXPowerMin, shellCaseXPowerMax), UnityEngine.Random.Range(shellCaseYPowerMin, shellCaseYPowerMax)));
 		}
         public override void CreateBullet(Vector3 shootVector)
         {
-            GameObject obj = ResourceManager.Instance.GetObjectFromPool("Prefab/Bullet/" + character.Attacks.AttackData.BulletName, true, 20, typeof(Bullet));
+            GameObject projectileObject = ResourceManager.Instance.GetObjectFromPool("Prefab/Bullet/" + character.Attacks.AttackData.BulletName, true, 20, typeof(Bullet));
             var gun = isLeftGun ? gunPointTransform2 : gunPointTransform;
-            obj.transform.position = gun.position;
-            obj.transform.rotation = character.rootPos.localScale.x > 0 ? gun.rotation : Quaternion.Inverse(gun.rotation);
+            projectileObject.transform.position = gun.position;
+            projectileObject.transform.rotation = character.rootPos.localScale.x > 0 ? gun.rotation : Quaternion.Inverse(gun.rotation);
 
-            Bullet bullet           = obj.GetComponent<Bullet>();
+            Bullet bullet           = projectileObject.GetComponent<Bullet>();
             bullet.Init();
             bullet.character        = character;
             bullet.Rigidbody2D.bodyType = RigidbodyType2D.Dynamic;
