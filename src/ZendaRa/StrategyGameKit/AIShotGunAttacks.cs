@@ -58,8 +58,7 @@ namespace ZendaRa.StrategyGameKit
 
             // The second arm gets recoil too; Mathf.Sign makes the kick size independent of scale
             // magnitude.
-            Transform gunTrans = gunRootTransform2;
-            gunTrans.rotation *= Quaternion.Euler(0, 0, gunRecoil * Mathf.Sign(character.transform.localScale.x));
+            gunRootTransform2.rotation *= Quaternion.Euler(0, 0, gunRecoil * Mathf.Sign(character.transform.localScale.x));
         }
 
         public override void CreateBullet(Vector3 shootVector)

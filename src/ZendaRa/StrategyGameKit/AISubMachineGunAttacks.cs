@@ -21,10 +21,8 @@ namespace ZendaRa.StrategyGameKit
         {
             base.Fire(attackData);
 
-            Transform gunTrans = gunRootTransform2;
-
             // Mathf.Sign keeps the kick at gunRecoil degrees whatever the scale magnitude.
-            gunTrans.rotation *= Quaternion.Euler(0, 0, gunRecoil * Mathf.Sign(character.transform.localScale.x));
+            gunRootTransform2.rotation *= Quaternion.Euler(0, 0, gunRecoil * Mathf.Sign(character.transform.localScale.x));
         }
 
         public override void CreateBullet(Vector3 shootVector)

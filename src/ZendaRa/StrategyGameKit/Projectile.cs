@@ -277,9 +277,8 @@ namespace ZendaRa.StrategyGameKit
                 {
                     yield return new WaitForSeconds(damageBoxData.delayTime);
                 }
-                Vector3 basePosition = transform.position;
+                Vector3 colliderPosition = transform.position;
                 // Facing is the direction the projectile was fired in (1 right, -1 left).
-                Vector3 colliderPosition = basePosition;
                 ParticleManager.Instance.PlayEffect(damageBoxData.effectId, colliderPosition, character.transform, direction);
                 DamageBox.CreateDamageBox(
                     damageBoxData,
