@@ -6,7 +6,7 @@ using ZendaRa.StrategyGameKit;
 using static Scenes;
 
 /// <summary>
-/// Issue 6 through the built scene: the game data, projectiles, damage boxes and buffs.
+/// The game data, projectiles, damage boxes and buffs through the built scene.
 /// </summary>
 public class DataAndProjectileTests
 {

@@ -7,7 +7,7 @@ using ZendaRa.StrategyGameKit;
 using static Scenes;
 
 /// <summary>
-/// Enemies and the boss (issue 5) in the example's scene: the hero stands at x 0 with the pistol,
+/// Enemies and the boss in the example's scene: the hero stands at x 0 with the pistol,
 /// enemies are spawned by the `enemy` command's Spawn, facing him.
 /// </summary>
 public class EnemyTests

@@ -5,7 +5,7 @@ using ZendaRa.StrategyGameKit;
 using static Scenes;
 
 /// <summary>
-/// The hero's movement jobs through the example's scene: walking, jumping, wall jumps, rolls, tilted
+/// The hero's movements through the example's scene: walking, jumping, wall jumps, rolls, tilted
 /// landings, aiming and bullet time; then the character's own rules they rest on.
 /// </summary>
 public class HeroMovementTests

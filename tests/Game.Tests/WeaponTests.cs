@@ -8,7 +8,7 @@ using ZendaRa.StrategyGameKit;
 using static Scenes;
 
 /// <summary>
-/// The hero's weapon jobs through the example's scene: shooting, switching, reloading, bullets
+/// The hero's weapons through the example's scene: shooting, switching, reloading, bullets
 /// hitting, hurt and death, pickups and the physics gun; then the ammo rules they rest on.
 /// </summary>
 public class WeaponTests

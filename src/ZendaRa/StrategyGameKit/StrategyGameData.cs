@@ -120,8 +120,7 @@ namespace ZendaRa.StrategyGameKit
         }
 
         /// <summary>
-        /// Copies every field except bloodStars-style derived state is not involved; all listed
-        /// fields, including the private stats, are copied directly without calling
+        /// Copies every field, the private stats included, directly, without calling
         /// WriteToProtobuf.
         /// </summary>
         public void Clone(CharacterData source)
