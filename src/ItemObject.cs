@@ -14,7 +14,7 @@ public class ItemObject : PoolObject
 
 	private Rigidbody2D rig;
 
-	private Collider2D colliderX;
+	private Collider2D itemCollider;
 
 	private void Start()
 	{
@@ -24,7 +24,7 @@ public class ItemObject : PoolObject
 	public void Init(string id)
 	{
 		itemId = id;
-		colliderX = GetComponent<Collider2D>();
+		itemCollider = GetComponent<Collider2D>();
 	}
 
 	public void Init()
@@ -43,7 +43,7 @@ public class ItemObject : PoolObject
 		}
 		GetComponentInChildren<SpriteRenderer>().sprite = ZendaRaData.Instance.spriteCollectionConfig.uiSpriteCollectionList[4].spriteList[spriteIndex];
 		rig = GetComponent<Rigidbody2D>();
-		colliderX = GetComponent<Collider2D>();
+		itemCollider = GetComponent<Collider2D>();
 	}
 
 	private void Update()
@@ -78,11 +78,11 @@ public class ItemObject : PoolObject
 	public void StartToFallDown()
 	{
 		rig = GetComponent<Rigidbody2D>();
-		colliderX = GetComponent<Collider2D>();
+		itemCollider = GetComponent<Collider2D>();
 		rig.bodyType = RigidbodyType2D.Dynamic;
 		rig.gravityScale = 1f;
 		// The collider is solid while falling so the item can land on ground.
-		colliderX.isTrigger = false;
+		itemCollider.isTrigger = false;
 	}
 
 	public void OnCollisionEnter2D(Collision2D collision)
@@ -90,12 +90,12 @@ public class ItemObject : PoolObject
 		if (collision.gameObject.layer == LayerMask.NameToLayer("ground"))
 		{
 			rig = GetComponent<Rigidbody2D>();
-			colliderX = GetComponent<Collider2D>();
+			itemCollider = GetComponent<Collider2D>();
 			// Once on ground it stops moving and becomes a trigger, so players pass through it and
 			// pick it up through OnTriggerEnter2D.
 			rig.bodyType = RigidbodyType2D.Static;
 			rig.gravityScale = 0f;
-			colliderX.isTrigger = true;
+			itemCollider.isTrigger = true;
 		}
 		// While still solid, for example mid-fall, touching the player applies it as well.
 		if (collision.gameObject.tag == "Player")
